@@ -1,0 +1,33 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CrateHeightTravelDistanceMission : Mission
+{
+	int cratesDistance = 0;
+
+	public CrateHeightTravelDistanceMission(): base()
+	{
+
+	}
+
+	override public void Notify(GameEventType eventType, float value)
+	{
+		if (isComplete) { return; }
+
+		if (eventType == GameEventType.CrateHeightTravelDistance) {
+			cratesDistance += (int)value;
+		}
+	}
+
+	override public void ReEvaluateCondidion()
+	{
+		if (isComplete) { return; }
+
+		progress += cratesDistance;
+		cratesDistance = 0;
+
+		if (isComplete) {
+			CompleteMission();
+		}
+	}
+}

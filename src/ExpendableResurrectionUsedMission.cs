@@ -1,0 +1,36 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ExpendableResurrectionUsedMission : Mission
+{
+	bool used = false;
+
+	public ExpendableResurrectionUsedMission(): base()
+	{
+
+	}
+
+	override public void Notify(GameEventType eventType, float value)
+	{
+		if (isComplete) { return; }
+
+		if (eventType == GameEventType.ExpendableResurrectionUsed) {
+			used = true;
+		}
+	}
+
+	override public void ReEvaluateCondidion()
+	{
+		if (isComplete) { return; }
+
+		if (used) {
+			progress += 1;
+		}
+
+		used = false;
+
+		if (isComplete) {
+			CompleteMission();
+		}
+	}
+}

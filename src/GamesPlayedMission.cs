@@ -1,0 +1,36 @@
+using UnityEngine;
+
+[System.Serializable]
+public class GamesPlayedMission : Mission
+{
+	bool gamePlayed = false;
+
+	public GamesPlayedMission(): base()
+	{
+
+	}
+
+	override public void Notify(GameEventType eventType, float value)
+	{
+		if (isComplete) { return; }
+
+		if (eventType == GameEventType.GameStarted) {
+			gamePlayed = true;
+		}
+	}
+
+	override public void ReEvaluateCondidion()
+	{
+		if (isComplete) { return; }
+
+		if (gamePlayed) {
+			progress += 1;
+		}
+
+		gamePlayed = false;
+
+		if (isComplete) {
+			CompleteMission();
+		}
+	}
+}

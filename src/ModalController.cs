@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ModalController : MonoBehaviour
+{
+    public GameObject modalWindow;
+    public ModalWindowMoney modalWindowMoney;
+    public ModalWindowNewSkin modalWindowNewSkin;
+    public ModalwindowConfirm modalWindowConfirm;
+
+    public static ModalController Instance { get; private set; }
+
+    void Awake()
+    {
+        if (!Instance)
+            Instance = this;
+    }
+
+    public void ShowModalMoney(CanvasGroup sender = null)
+    {
+        var mw = this.modalWindowMoney;
+        mw.Show(sender);
+    }
+}

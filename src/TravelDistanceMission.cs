@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TravelDistanceMission : Mission
+{
+    private float travelDelta = 0;
+
+    public override void Notify(GameEventType eventType, float value)
+    {
+        if (isComplete) return;
+
+        switch (eventType)
+        {
+            case GameEventType.Method04_LocationControllerDistanceIncreased:
+                {
+                    travelDelta = value;
+                    break;
+                }
+        }
+    }
+
+    public override void ReEvaluateCondidion()
+    {
+        if (isComplete) return;
+
+        progress += travelDelta;
+        travelDelta = 0;
+
+        if (isComplete) CompleteMission();
+    }
+}
