@@ -12,7 +12,7 @@ public class TravelDistanceMission : Mission
 
         switch (eventType)
         {
-            case GameEventType.Method04_LocationControllerDistanceIncreased:
+            case GameEventType.HeroTravelDistance:
                 {
                     travelDelta = value;
                     break;

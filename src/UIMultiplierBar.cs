@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Classes;
-using BonusesEnum;
-using PerksEnum;
 
 public class UIMultiplierBar : MonoBehaviour
 {

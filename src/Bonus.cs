@@ -1,0 +1,14 @@
+public enum Bonus
+{
+	None,
+	Empty = None, // "no bonus active"
+	DuckRain,
+	Jumper,
+	Charge,
+	Cryolator,
+	FiftyCent,
+	Midas,
+	Moonwalk,
+	Gravity,
+	BlackHole
+}

@@ -1,0 +1,9 @@
+public enum CrateType
+{
+	Metal,
+	Stone,
+	Wood,
+	BarrelTall,
+	BarrelRound,
+	Small
+}

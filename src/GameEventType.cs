@@ -1,0 +1,19 @@
+public enum GameEventType
+{
+	GameStarted,
+	HeroTravelDistance,
+	HeroUnderCrate,
+	HeroOnCrate,
+	CrateBump,
+	CrateOverBump,
+	CrateHeightTravelDistance,
+	CollectBonus,
+	ExpendableHeadStartUsed,
+	ExpendableDoubleScoreUsed,
+	ExpendableResurrectionUsed,
+	LocationComplete,
+	TutorialHeroJump,
+	TutorialHeroSlam,
+	TutorialHeroDash,
+	TutorialCoinPickup
+}

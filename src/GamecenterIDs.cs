@@ -1,0 +1,5 @@
+[System.Serializable]
+public class GamecenterIDs
+{
+	public string AndroidId = string.Empty;
+}

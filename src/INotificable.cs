@@ -1,0 +1,4 @@
+public interface INotificable
+{
+	void Notify(GameEventType eventType, float value = 0);
+}

@@ -1,0 +1,10 @@
+// the locations
+public enum Skins
+{
+	Default,
+	Outdoor,
+	LoadingBay,
+	OilIndustry,
+	Port,
+	Tutorial
+}

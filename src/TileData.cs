@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// marks a level tile
+public class TileData : MonoBehaviour {
+}
