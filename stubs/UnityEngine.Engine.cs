@@ -137,6 +137,7 @@ namespace UnityEngine
         static object Convert(object arg, Type t)
         {
             if (arg == null || t.IsInstanceOfType(arg)) return arg;
+            if (arg is GameObject go && typeof(Component).IsAssignableFrom(t)) return go.GetComponent(t);
             if (t.IsEnum) return Enum.Parse(t, arg.ToString());
             return System.Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
         }
