@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        static readonly List<Animator> live = new List<Animator>();
+        static readonly List<Animator> running = new List<Animator>();
         static readonly Dictionary<int, string> hashes = new Dictionary<int, string>();
         public RuntimeAnimatorController runtimeAnimatorController;
         [NonSerialized] readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
@@ -52,13 +52,13 @@ namespace UnityEngine
 
         void OnEnable()
         {
-            live.Add(this);
+            running.Add(this);
             parameters.Clear();
             if (runtimeAnimatorController != null)
                 foreach (var kv in runtimeAnimatorController.defaults) parameters[kv.Key] = kv.Value;
             Enter(runtimeAnimatorController?.defaultState ?? "");
         }
-        void OnDisable() => live.Remove(this);
+        void OnDisable() => running.Remove(this);
 
         void Enter(string s) { state = s; stateTime = 0; stateEnded = false; }
 
@@ -84,7 +84,7 @@ namespace UnityEngine
 
         internal static void UpdateAll(float dt)
         {
-            foreach (var a in live.ToList())
+            foreach (var a in running.ToList())
             {
                 if (!a || a.stateEnded || a.runtimeAnimatorController == null) continue;
                 if (!a.runtimeAnimatorController.states.TryGetValue(a.state, out var st)) continue;
