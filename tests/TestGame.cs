@@ -44,12 +44,13 @@ public static class TestGame
     }
 
     /// <summary>Main with the tutorial completed, on the mission screen.</summary>
-    public static GameController MissionScreen(int level = 1, int coins = 0)
+    public static GameController MissionScreen(int level = 1, int coins = 0, Action before = null)
     {
         NewSave();
         UserData.LoadedInstance.isTutorialCompleted = true;
         UserData.LoadedInstance.level = level;
         UserData.LoadedInstance.starPoints = coins;
+        before?.Invoke();
         Load("Main");
         return GameController.Instance;
     }
