@@ -156,6 +156,7 @@ public class Player : MonoBehaviour
 
 		if (Time.time > lifeTime || (Application.isEditor && Input.GetKeyUp(KeyCode.D)))
 		{
+			GameController.IsGameOver = true;
 			GameController.Instance.DoGameOverStuff("NotMovingForward");
 			deathPos = transform.position;
 		}

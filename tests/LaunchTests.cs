@@ -12,8 +12,11 @@ public class LaunchTests
         Menus();
         Assert.Equal("Menus", SceneManager.GetActiveScene().name);
         Assert.Equal("Good", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+        Assert.Contains(Debug.Lines, l => l.StartsWith("Warning: Config loading failed")); // a first start: no save yet
+        NewSave();
+        Load("Menus");
         Assert.Equal("Stage 1", Show("/Canvas/Title/LevelPanel/LevelName"));
-        Assert.True(UserData.LoadedInstance.level >= 1);
+        Assert.Equal(new[] { DefaultSkinNames.Dafault }, UserData.LoadedInstance.unlockedSkins);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
