@@ -11,7 +11,7 @@ public static partial class Scenes
 {
     public const float GroundTop = -3.43f;
 
-    static void MainScene()
+    public static void MainScene()
     {
         var controllerGo = Go("GameController");
         var gc = controllerGo.AddComponent<GameController>();

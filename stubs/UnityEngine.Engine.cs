@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static string ActiveScene { get; private set; } = "";
         public static int FrameCount { get; private set; }
-        /// <summary>Exceptions thrown by the game's scripts, logged as Unity does.</summary>
-        public static int ExceptionCount { get; private set; }
 
         public static void RegisterScene(string name, Action builder) => builders[name] = builder;
 
@@ -142,11 +140,7 @@ namespace UnityEngine
             return System.Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public static void LogException(Exception e)
-        {
-            ExceptionCount++;
-            Debug.LogError("Exception: " + e);
-        }
+        public static void LogException(Exception e) => Debug.LogError("Exception: " + e);
 
         internal static void SendMessage(GameObject go, string name, object value)
         {

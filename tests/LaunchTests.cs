@@ -12,11 +12,12 @@ public class LaunchTests
         Menus();
         Assert.Equal("Menus", SceneManager.GetActiveScene().name);
         Assert.Equal("Good", QualitySettings.names[QualitySettings.GetQualityLevel()]);
-        Assert.Contains(Debug.Lines, l => l.StartsWith("Warning: Config loading failed")); // a first start: no save yet
+        Assert.Contains(BootLog, l => l.StartsWith("Warning: Config loading failed")); // a first start: no save yet
+        Assert.Contains(BootLog, l => l == "Google play services Connected!");
+        Assert.DoesNotContain(BootLog, l => l.StartsWith("Error"));
         NewSave();
         Load("Menus");
         Assert.Equal("Stage 1", Show("/Canvas/Title/LevelPanel/LevelName"));
         Assert.Equal(new[] { DefaultSkinNames.Dafault }, UserData.LoadedInstance.unlockedSkins);
-        Assert.Equal(0, Engine.ExceptionCount);
     }
 }

@@ -13,6 +13,8 @@ public static class TestGame
     public static readonly string Data = Path.Combine(Path.GetTempPath(), "angryphil-tests-" + Guid.NewGuid().ToString("N"));
     public static readonly string RemoteConfigFile = Path.Combine(Data, "remote.txt");
     static bool started;
+    /// <summary>What the first start logged, up to the menus.</summary>
+    public static string[] BootLog { get; private set; }
 
     /// <summary>Starts the game (once) and brings it to the menus.</summary>
     public static void Menus()
@@ -23,8 +25,7 @@ public static class TestGame
             Directory.CreateDirectory(Data);
             File.WriteAllLines(RemoteConfigFile, new[] { "config_version=7", "bonus_herdstart=1200", "pack_s=1100" });
             Environment.SetEnvironmentVariable(Firebase.RemoteConfig.FirebaseRemoteConfig.FileVariable, RemoteConfigFile);
-            Program.Start(Data);
-            Frames(10);
+            BootLog = Log(() => { Program.Start(Data); Frames(10); });
         }
         Load("Menus");
     }

@@ -1,0 +1,107 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+// job 7: a run, its controls, score, coins, crates, spawned boxes, locations, test-loop mode
+public class RunTests
+{
+    [Fact]
+    public void TheHeroRunsJumpsSlamsAndDashesWhileScoreAndCoinsCount()
+    {
+        var gc = Run(spawn: true);
+        var p = gc.player;
+        Frames(60);
+        Assert.InRange(p.GetComponent<Rigidbody2D>().velocity.x, 4.5f, 5.5f);
+        Assert.True(p.GetComponentInChildren<Foot>().isOnGround);
+
+        Do("key Jump", "frames 15");
+        Assert.Equal(1, p.TimesJumped);
+        Assert.True(p.transform.position.y > Scenes.GroundTop + 1.5f);
+        Assert.Equal("Slam", Show("/Canvas/GameplayUi/GameplayUI/ControlsLegend/Right/Text"));
+        var crate = Object.Instantiate(At("/Tile_1/Crate(Clone)"), p.transform.position + new Vector3(2.5f, -2, 0), Quaternion.identity);
+        Do("key Jump");
+        while (p.TimesJumped > 0) Frames(1);
+        Frames(1);
+        Assert.True(crate.GetComponent<Rigidbody2D>().velocity.y > 0);
+        Assert.True(Camera.main.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BumpShake"));
+        Assert.False(p.slamTrail.GetBool("IsDashing"));
+        Frames(60);
+
+        Do("key Dash", "frames 10");
+        Assert.True(p.isSprinting);
+        Assert.Equal(2 * p.BonuslessSpeed, p.Speed);
+        Frames(60);
+        Assert.False(p.isSprinting);
+
+        Frames(60);
+        Assert.Equal(6, GameController.starPoints);
+        Assert.Equal("6", Show("/Canvas/GameplayUi/GameplayUI/CoinsContainer/Coins"));
+        Assert.Equal(((int)GameController.GamePoints).ToString(), Show("/Canvas/GameplayUi/GameplayUI/Score"));
+        Assert.True(Object.FindObjectsOfType<CrateBehavior>().Count(c => c.name.StartsWith("Crate(Clone)(Clone)") || c.name.StartsWith("Barrel")) > 0);
+    }
+
+    [Fact]
+    public void TheMultiplierRisesAtItsDistancesUpToFive()
+    {
+        var gc = Run();
+        Frames(3);
+        Assert.Equal(1, gc.surviveMultiplier);
+        GameController.GamePoints = 500;
+        Frames(60);
+        Assert.Equal(3, gc.surviveMultiplier);
+        Assert.Equal("mult_x3", At<UnityEngine.UI.Image>("/Canvas/GameplayUi/GameplayUI/MultSlider/Multiplier").sprite.name);
+        GameController.GamePoints = 100000;
+        Frames(120);
+        Assert.Equal(5, gc.surviveMultiplier);
+    }
+
+    [Fact]
+    public void ACoinCountsDoubleWithTheDoublerAndTheMultiplier()
+    {
+        var gc = Run();
+        UpgradeData.LoadedInstance.moneyDouble.level = 1;
+        GameController.GamePoints = 200;
+        Frames(120);
+        Assert.Equal(2, gc.surviveMultiplier);
+        Assert.Equal(6 * 2 * 2, GameController.starPoints);
+    }
+
+    [Fact]
+    public void TheLocationChangesBehindTheTransitionScreen()
+    {
+        var gc = Run(level: 13);
+        Object.Destroy(At("/Tile_1"));
+        Frames(2);
+        var log = Log(() => { Do("send /Locations QueueNextLocation"); Frames(1200); });
+        Assert.Contains(log, l => l == "Location skin: Outdoor");
+        Assert.Contains(log, l => l == "GooglePlay: achievement achievement_location2");
+        Assert.False(LocationManager.isTransitioning);
+        Assert.Equal("active", Show("/Locations/LocationOutdoor"));
+        Assert.Equal("inactive", Show("/Locations/LocationDefault"));
+        Assert.Equal("inactive", Show("/TransitionScreen"));
+    }
+
+    [Fact]
+    public void TestLoopModeStartsAtOnceAndEndsByItself()
+    {
+        MissionScreen();
+        try
+        {
+            Engine.RegisterScene("Main", () =>
+            {
+                Scenes.MainScene();
+                var c = Engine.FindAny("/GameController").GetComponent<GameController>();
+                c.EnableTestLoopMode = true;
+                c.MaxTestSessionTime = 2;
+            });
+            Load("Main");
+            var first = GameController.Instance;
+            Assert.True(GameController.IsGameStarted);
+            Assert.Equal("inactive", Show("/Canvas/MissionScreen"));
+            Frames(150);
+            Assert.NotSame(first, GameController.Instance);
+        }
+        finally { Engine.RegisterScene("Main", Scenes.MainScene); }
+    }
+}
