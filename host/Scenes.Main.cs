@@ -54,9 +54,9 @@ public static partial class Scenes
         Scenery(player);
         Locations();
 
-        var langolier = Go("Langolier", null, -15, GroundTop + 10);
+        var langolier = Go("Langolier", null, -15, GroundTop + 5.25f); // from the ground to below the ceiling
         Body(langolier, true);
-        Box<BoxCollider2D>(langolier, 2, 19.8f, true);
+        Box<BoxCollider2D>(langolier, 2, 10.3f, true);
         langolier.AddComponent<Langolier>();
         langolier.AddComponent<UserFollow>();
 

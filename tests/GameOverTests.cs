@@ -137,6 +137,8 @@ public class GameOverTests
         Session.Instance.timesRun = 3;
         Adverts.Instance.showInterstitialAfterSeconds = 1000;
         PlayerPrefsX.SetBool("WasRateButtonClicked", false);
+        foreach (var f in new[] { "askCounter", "askedInThisSession" }) // as in a new session of the app
+            typeof(RateTool).GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(RateTool.Instance, f == "askCounter" ? (object)0 : false);
         GameController.GamePoints = 200;
         Frames(30);
         GameController.IsGameOver = true;
