@@ -111,7 +111,8 @@ namespace UnityEngine
             if (methodCache.TryGetValue(key, out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+                    .Where(x => x.Name == name && x.GetParameters().Length >= args && x.GetParameters().Skip(args).All(p => p.HasDefaultValue))
+                    .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
             return methodCache[key] = m;
         }
 
@@ -125,8 +126,7 @@ namespace UnityEngine
             {
                 var ps = m.GetParameters();
                 object[] args = null;
-                if (withArg) args = new[] { Convert(arg, ps[0].ParameterType) };
-                else if (ps.Length > 0) args = ps.Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
+                if (ps.Length > 0) args = ps.Select((p, i) => withArg && i == 0 ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
                 return m.Invoke(target, args);
             }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
