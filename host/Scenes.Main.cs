@@ -248,7 +248,7 @@ public static partial class Scenes
 
         var flag = Go("Flag", scenery.transform, 30, GroundTop + 2);
         flag.transform.localScale = new Vector3(2, 1, 1);
-        flag.transform.rotation = Quaternion.Euler(0, 0, 30);
+        flag.transform.rotation = Quaternion.Euler(0, 0, 45);
         Add<UnSkew>(flag, u => { u.XScaleOrig = 1; u.YScaleOrig = 1; });
     }
 

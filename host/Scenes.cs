@@ -248,17 +248,16 @@ public static partial class Scenes
 
     public static void MissionsScreen(GameObject screen, bool showSkip)
     {
-        screen.AddComponent<Missions>().lbl_coinsNum = Nuts(UI("BottomBar", screen.transform).transform);
         var list = screen.AddComponent<MissionsList>();
         var slots = UI("Slots", screen.transform);
         Add<CarouselContainerResizer>(slots, r => { r.spacing = 400; r.paddingLeft = 50; r.paddingRight = 50; });
-        var ui = screen.AddComponent<MissionManagerUI>();
+        var ui = screen.AddComponent<MissionManagerUI>(); // fills the slots before Missions sizes their container
         ui.slotsContainer = slots;
         ui.Missions = list;
         ui.ShowSkipButton = showSkip;
         ui.missionViewPrefab = MissionInProgress();
         ui.missionViewLockedPrefab = MissionLocked();
-        screen.GetComponent<Missions>().MissionManagerUi = ui;
+        Add<Missions>(screen, m => { m.lbl_coinsNum = Nuts(UI("BottomBar", screen.transform).transform); m.MissionManagerUi = ui; });
     }
 
     public static GameObject MissionInProgress()

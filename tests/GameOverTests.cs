@@ -59,8 +59,9 @@ public class GameOverTests
         Assert.Single(log, l => l.StartsWith("Firebase event: GameOver") && l.Contains("cause=NotMovingForward"));
 
         gc = Run();
+        At<UserFollow>("/Langolier").enabled = false;
         At("/Langolier").transform.position = gc.player.transform.position;
-        log = Log(() => Frames(2));
+        log = Log(() => Frames(3));
         Assert.Contains(log, l => l.StartsWith("Firebase event: GameOver") && l.Contains("cause=Langolier"));
     }
 

@@ -32,6 +32,7 @@ public static class TestGame
 
     public static void Load(string scene)
     {
+        UnityEngine.Random.InitState(1); // each scene starts alike, whatever ran before
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
         Frames(3);
     }
