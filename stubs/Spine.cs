@@ -57,7 +57,6 @@ namespace Spine
         public float duration;
         public Animation(string name, float duration) { this.name = name; this.duration = duration; }
         public string Name => name;
-        public float Duration => duration;
     }
 
     public class SkeletonData
@@ -81,7 +80,6 @@ namespace Spine
         internal float time;
         internal int loops;
         public Animation Animation => animation;
-        public bool Loop => loop;
         public event AnimationState.CompleteDelegate Complete;
         internal void OnComplete(AnimationState state, int track, int count) => Complete?.Invoke(state, track, count);
     }

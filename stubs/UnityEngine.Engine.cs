@@ -448,6 +448,5 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => Engine.FrameCount;
     }
 }

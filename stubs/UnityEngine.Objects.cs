@@ -115,7 +115,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value);
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject Find(string path) => Engine.Find(path);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
@@ -158,7 +157,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
