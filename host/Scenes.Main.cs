@@ -107,7 +107,6 @@ public static partial class Scenes
             Skeleton(Go("BumpEffect", s.transform), "bump_effect", "Bump");
             return new Player.bonusSkinElement { key = b, value = anim };
         }).ToArray();
-        go.transform.Find("skins/skeletonBlackHole").gameObject.AddComponent<ParticleSystem>();
         Go("ray", go.transform.Find("skins/skeletonBlackHole")).AddComponent<ParticleSystem>();
         Go("SuperEffector", go.transform);
         var blackHole = Go("BlackHole", go.transform);

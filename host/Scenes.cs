@@ -226,7 +226,7 @@ public static partial class Scenes
         Nuts(UI("BottomBar", shop.transform).transform);
         foreach (ExpendableSlot.ExpType type in Enum.GetValues(typeof(ExpendableSlot.ExpType)))
         {
-            var slot = UI("Slot" + type, shop.transform, false);
+            var slot = UI("Slot" + type, shop.transform);
             var s = slot.AddComponent<ExpendableSlot>();
             s.Type = type;
             s.lbl_Quantity = Label("Quantity", slot.transform);
@@ -234,15 +234,13 @@ public static partial class Scenes
             s.lbl_cost = Label("NutScore", UI("NutPanel", s.btn_buy.transform).transform);
             s.img_qtyNonZero = Img("QtyNonZero", slot.transform).gameObject;
             s.img_qtyZero = Img("QtyZero", slot.transform).gameObject;
-            slot.SetActive(true);
         }
         foreach (ShopScreen.PurchasePacks pack in Enum.GetValues(typeof(ShopScreen.PurchasePacks)))
         {
-            var slot = UI("Pack" + pack, shop.transform, false);
+            var slot = UI("Pack" + pack, shop.transform);
             Label("Text", Btn("BuyBtn", slot.transform).transform, "Buy");
             Nuts(slot.transform);
             Add<BuyMoneySlot>(slot, s => s.Id = pack);
-            slot.SetActive(true);
         }
     }
 
