@@ -90,8 +90,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
@@ -197,11 +195,7 @@ namespace UnityEngine
                 {
                     if (!go) continue;
                     if (trigger) Engine.SendMessage(go, "OnTrigger" + phase + "2D", other);
-                    else Engine.SendMessage(go, "OnCollision" + phase + "2D", new Collision2D
-                    {
-                        collider = other,
-                        relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector2.zero) - (rb?.velocity ?? Vector2.zero)
-                    });
+                    else Engine.SendMessage(go, "OnCollision" + phase + "2D", new Collision2D { collider = other });
                 }
             }
             To(a, b);
