@@ -22,7 +22,7 @@ public class RunTests
         var crate = Object.Instantiate(At("/Tile_1/Crate(Clone)"), p.transform.position + new Vector3(2.5f, -2, 0), Quaternion.identity);
         Do("key Jump");
         while (p.TimesJumped > 0) Frames(1);
-        Frames(1);
+        Frames(2); // the bump's force acts at the next fixed step
         Assert.True(crate.GetComponent<Rigidbody2D>().velocity.y > 0);
         Assert.True(Camera.main.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BumpShake"));
         Assert.False(p.slamTrail.GetBool("IsDashing"));
