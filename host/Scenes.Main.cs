@@ -98,7 +98,7 @@ public static partial class Scenes
     {
         var go = Go("Player", null, 0, GroundTop + 0.5f, "Player", "Player");
         Body(go, false, 3);
-        Box<CircleCollider2D>(go, 1, 1);
+        Box<CircleCollider2D>(go, 1, 1).sharedMaterial = Resources.Load("Physics2D/Slippery") as PhysicsMaterial2D; // as Player.Reset puts back
         var skins = Go("skins", go.transform);
         var elements = Enum.GetValues(typeof(Bonus)).Cast<Bonus>().Distinct().Select(b =>
         {

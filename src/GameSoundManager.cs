@@ -42,10 +42,10 @@ public class GameSoundManager : MonoBehaviour
 		}
 	}
 
+	// a one-shot stops only with the whole effects source
 	public static void StopPlaying(SoundType type)
 	{
-		AudioClip clip = Clip(type);
-		if (clip && instance.effects.lastPlayed == clip) {
+		if (Clip(type)) {
 			instance.effects.Stop();
 		}
 	}

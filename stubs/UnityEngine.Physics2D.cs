@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics: bodies moved by forces, impulses and gravity each fixed step; colliders as
-// axis-aligned boxes; trigger and collision messages; moving bodies pushed out of static solid colliders; queries.
+// axis-aligned boxes; trigger and collision messages; moving bodies pushed out of static solid colliders, with
+// friction on what they rest on; queries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +31,10 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicsMaterial2D : Object { }
+    public class PhysicsMaterial2D : Object
+    {
+        public float friction = 0.4f;
+    }
 
     public class Rigidbody2D : Behaviour
     {
@@ -147,7 +151,13 @@ namespace UnityEngine
                     {
                         float d = pushUp < pushDown ? pushUp : -pushDown;
                         rb.transform.position += new Vector3(0, d, 0);
-                        if (Math.Sign(v.y) == -Math.Sign(d)) v.y = 0;
+                        if (Math.Sign(v.y) == -Math.Sign(d))
+                        {
+                            // friction: at most the two materials' mixed friction times the impulse that stopped the fall
+                            float friction = (float)Math.Sqrt(Friction(c) * Friction(s)) * Math.Abs(v.y);
+                            v.x = Math.Abs(v.x) <= friction ? 0 : v.x - Math.Sign(v.x) * friction;
+                            v.y = 0;
+                        }
                     }
                     else
                     {
@@ -182,6 +192,8 @@ namespace UnityEngine
             foreach (var kv in old)
                 if (!now.ContainsKey(kv.Key) && kv.Key.Item1 && kv.Key.Item2) Send(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit");
         }
+
+        static float Friction(Collider2D c) => c.sharedMaterial != null ? c.sharedMaterial.friction : 0.4f;
 
         static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
         {

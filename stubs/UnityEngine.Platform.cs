@@ -1,9 +1,10 @@
-// Stand-in for Unity's platform services: Application, PlayerPrefs (in memory), Resources (text assets from
+// Stand-in for Unity's platform services: Application, PlayerPrefs (a file in the data folder), Resources (text assets from
 // Resources/ beside the game, blank placeholders for art), Input (pressed by the host), Debug (to stdout),
 // QualitySettings, SystemInfo and audio (play state only).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -28,13 +29,30 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Kept as on a device: in a file of the data folder, read at the first use, written by Save (and at quit).</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) ? (int)v : defaultValue;
-        public static void SetInt(string key, int value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void Save() { }
+        static Dictionary<string, int> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.txt");
+        static Dictionary<string, int> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, int>();
+                if (File.Exists(FilePath))
+                    foreach (var line in File.ReadAllLines(FilePath))
+                    {
+                        int eq = line.LastIndexOf('=');
+                        if (eq > 0 && int.TryParse(line.Substring(eq + 1), out var v)) values[line.Substring(0, eq)] = v;
+                    }
+                return values;
+            }
+        }
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? v : defaultValue;
+        public static void SetInt(string key, int value) => Values[key] = value;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "=" + kv.Value));
     }
 
     public class TextAsset : Object
@@ -45,8 +63,10 @@ namespace UnityEngine
 
     public static class Resources
     {
+        // the physics materials are missing assets: Sticky holds fast, Slippery has no friction
         public static Object Load(string path)
-            => path.StartsWith("Physics2D/") ? new PhysicsMaterial2D { name = path } : new Object { name = path };
+            => path.StartsWith("Physics2D/") ? new PhysicsMaterial2D { name = path, friction = path.EndsWith("Sticky") ? 2.5f : path.EndsWith("Slippery") ? 0 : 0.4f }
+                : new Object { name = path };
 
         public static T Load<T>(string path) where T : Object
         {
@@ -120,10 +140,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
-        /// <summary>The clip started last, by Play or PlayOneShot.</summary>
-        public AudioClip lastPlayed { get; private set; }
-        public void Play() { isPlaying = true; lastPlayed = clip; }
-        public void PlayOneShot(AudioClip oneShot) => lastPlayed = oneShot;
+        public void Play() => isPlaying = true;
+        public void PlayOneShot(AudioClip oneShot) { }
         public void Stop() => isPlaying = false;
     }
 

@@ -20,6 +20,7 @@ public class GameOverTests
         Assert.Equal("inactive", Show("/Canvas/GameOver"));
         log = log.Concat(Log(() => Frames(150))).ToArray();
         Assert.Equal("active", Show("/Canvas/GameOver"));
+        Assert.Equal(0f, gc.player.GetComponent<Rigidbody2D>().velocity.x); // thrown back, then held by its sticky material
         Assert.Contains(log, l => l.StartsWith("Firebase event: GameOver") && l.Contains("cause=Hit"));
         int score = (int)GameController.GamePoints;
         Assert.Equal(score, UserData.LoadedInstance.maxScore);

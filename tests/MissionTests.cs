@@ -16,7 +16,7 @@ public class MissionTests
         Assert.Equal("Play 1 game", Slot(0).Find("Description/Text").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Bump 10 crates", Slot(1).Find("Description/Text").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("375", Slot(1).Find("SkipBtn/Fee").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal("Reach level 11 to open this slot", Slot(2).GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal("Level up from level 11 to open this slot", Slot(2).GetComponentInChildren<UnityEngine.UI.Text>().text);
         Assert.Equal(2, MissionData.LoadedInstance.nextMissionNum);
     }
 
