@@ -37,14 +37,15 @@ public class TutorialTests
     // plays as a new user would: the action each step asks for, jumping over obstacles
     static void Play(int maxFrames)
     {
+        int pressed = -10;
         for (int f = 0; f < maxFrames && SceneManager.GetActiveScene().name == "Main"; f++)
         {
             if (Show("/Canvas/MissionScreen") == "active") { Do("send /GameController InitGame", "frames 2"); continue; }
             var p = GameController.Instance.player;
             string step = TutorialController.Instance.steps[TutorialController.tutorialStep].GetType().Name;
-            bool grounded = p.TimesJumped == 0 && p.GetComponentInChildren<Foot>().isOnGround;
+            bool grounded = p.TimesJumped == 0 && p.GetComponentInChildren<Foot>().isOnGround && f - pressed > 2; // a press acts at the next fixed step
             bool falling = p.TimesJumped == 1 && p.GetComponent<Rigidbody2D>().velocity.y < 0;
-            if (grounded && (Danger(p) || (f % 45 == 0 && (step == Order[0] || step == Order[2] || step == Order[6])))) Do("key Jump");
+            if (grounded && (Danger(p) || (f % 45 == 0 && (step == Order[0] || step == Order[2] || step == Order[6])))) { Do("key Jump"); pressed = f; }
             else if (falling && (step == Order[2] || step == Order[6])) Do("key Jump");
             else if (p.canUseSuper && (step == Order[4] || (step == Order[6] && p.TimesJumped == 2))) Do("key Dash");
             Frames(1);
