@@ -10,12 +10,16 @@ using static Kit;
 public static partial class Scenes
 {
     public const float GroundTop = -3.43f;
+    /// <summary>The host's --test-loop option: test-loop mode with this session time (0: no limit).</summary>
+    public static float? TestLoopTime;
 
     public static void MainScene()
     {
         var controllerGo = Go("GameController");
         var gc = controllerGo.AddComponent<GameController>();
         gc.mouseEnabled = true;
+        gc.EnableTestLoopMode = TestLoopTime.HasValue;
+        gc.MaxTestSessionTime = TestLoopTime ?? 0;
         Add<MissionManager>(Go("MissionManager"));
         Sounds<GameSoundManager>();
         Add<SkinManager>(Go("SkinManager"));
@@ -292,20 +296,18 @@ public static partial class Scenes
             l.jumpText = "Gameplay.Controls.Jump"; l.slamText = "Gameplay.Controls.Slam"; l.dashText = "Gameplay.Controls.Dash";
         });
         var expendables = UI("Expendables", ui.transform);
-        GameObject Offer(string name)
+        var bonusManager = Add<BonusManager>(Go("BonusManager"));
+        GameObject Offer(string name, string use)
         {
             var o = UI(name, expendables.transform, false);
             Anim(o, new RuntimeAnimatorController("Show").State("Show", 5f, "Hide"));
-            o.AddComponent<Button>();
+            o.AddComponent<Button>().onClick.AddPersistentListener(bonusManager, use);
             o.AddComponent<ExpendableUIElement>();
             return o;
         }
-        Add<BonusManager>(Go("BonusManager"), b =>
-        {
-            b.headStartOffer = Offer("HeadStart");
-            b.doubleScoreOffer = Offer("DoubleScore");
-            b.headStartEffect = gc.player.transform.Find("HeadstartEffect").gameObject;
-        });
+        bonusManager.headStartOffer = Offer("HeadStart", "UseHeadStart");
+        bonusManager.doubleScoreOffer = Offer("DoubleScore", "UseDoubleScore");
+        bonusManager.headStartEffect = gc.player.transform.Find("HeadstartEffect").gameObject;
         Add<CanvasGameplayController>(hud, c => c.PlayerSpeed = Label("Speed", ui.transform));
         UI("Slots", hud.transform);
         gc.gameplayUi = hud;

@@ -184,6 +184,8 @@ public static partial class Scenes
             ub.unlocked = Art("level_unlocked"); ub.locked = Art("level_locked"); ub.notAvailable = Art("level_not_available");
             ub.textColor = Color.white; ub.disabledTextColor = Color.gray;
             ub.onBuySuccess = new UnityEngine.Events.UnityEvent();
+            int slotsBefore = GameFeatures.GetFeaturesAt(level - 1).Slots.Count;
+            if (GameFeatures.GetFeaturesAt(level).Slots.Count > slotsBefore) ub.onBuySuccess.AddPersistentListener(ub, "goToMissions");
             Label("Text", UI("PriceContainer", UI("UnlockReady", b.transform).transform).transform);
             Label("TextLevel", UI("UnlockNotReady", b.transform).transform);
             Img("Shine", b.transform);
@@ -335,6 +337,7 @@ public static partial class Scenes
             m.brn_ok = Btn("OkBtn", confirm.transform);
             m.brn_cancel = Btn("CancelBtn", confirm.transform);
             m.brn_close = Btn("CloseBtn", confirm.transform);
+            foreach (var b in new[] { m.brn_ok, m.brn_cancel, m.brn_close }) b.onClick.AddPersistentListener(m, "Close");
         });
     }
 

@@ -142,10 +142,17 @@ namespace UnityEngine
 
         public static void LogException(Exception e) => Debug.LogError("Exception: " + e);
 
-        internal static void SendMessage(GameObject go, string name, object value)
+        /// <summary>Calls the message on each script of the object; false when none has it.</summary>
+        internal static bool SendMessage(GameObject go, string name, object value)
         {
+            bool received = false;
             foreach (var c in go.components.ToList())
-                if (c is MonoBehaviour && !c.isDestroyed) Call(c, name, value, value != null);
+                if (c is MonoBehaviour && !c.isDestroyed && (FindMethod(c.GetType(), name, 0) ?? FindMethod(c.GetType(), name, 1)) != null)
+                {
+                    received = true;
+                    Call(c, name, value, value != null);
+                }
+            return received;
         }
 
         // ---------- lifecycle ----------
@@ -190,6 +197,14 @@ namespace UnityEngine
                 building = null;
                 foreach (var b in built) Refresh(b);
             }
+        }
+
+        /// <summary>Quits as the player does: OnApplicationQuit to every live script, then every object is destroyed.</summary>
+        public static void Quit()
+        {
+            foreach (var b in Live()) Call(b, "OnApplicationQuit", null);
+            PlayerPrefs.Save();
+            foreach (var go in SceneObjects().Where(g => g.transform.parent == null)) DestroyNow(go);
         }
 
         internal static void DontDestroyOnLoad(Object obj)

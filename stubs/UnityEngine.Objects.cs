@@ -114,7 +114,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value);
+        /// <summary>As Unity's (RequireReceiver): an inactive object gets no message, and a message nobody receives is an error.</summary>
+        public void SendMessage(string methodName, object value = null)
+        {
+            if (!activeInHierarchy || !Engine.SendMessage(this, methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
 
         public static GameObject Find(string path) => Engine.Find(path);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);

@@ -9,11 +9,20 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
+        [Serializable] class PersistentCall { public Component target; public string method; }
+        // the calls wired in the scene (the host's part, as the editor's): RemoveAllListeners keeps them
+        List<PersistentCall> persistentCalls;
         [NonSerialized] List<UnityAction> listeners;
+        List<PersistentCall> PersistentCalls => persistentCalls ?? (persistentCalls = new List<PersistentCall>());
         List<UnityAction> Listeners => listeners ?? (listeners = new List<UnityAction>());
+        public void AddPersistentListener(Component target, string method) => PersistentCalls.Add(new PersistentCall { target = target, method = method });
         public void AddListener(UnityAction call) => Listeners.Add(call);
         public void RemoveAllListeners() => Listeners.Clear();
-        public void Invoke() { foreach (var l in Listeners.ToArray()) l(); }
+        public void Invoke()
+        {
+            foreach (var p in PersistentCalls.ToArray()) Engine.Call(p.target, p.method, null);
+            foreach (var l in Listeners.ToArray()) l();
+        }
     }
 }
 

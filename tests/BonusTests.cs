@@ -171,7 +171,7 @@ public class BonusTests
         MissionManager.Instance.slots[0] = mission;
         Assert.Equal("active", Show("/Canvas/GameplayUi/GameplayUI/Expendables/DoubleScore"));
         Assert.Equal("inactive", Show("/Canvas/GameplayUi/GameplayUI/Expendables/HeadStart"));
-        Do("send /BonusManager UseDoubleScore", "frames 2");
+        Do("click /Canvas/GameplayUi/GameplayUI/Expendables/DoubleScore", "frames 2");
         Assert.Equal(1, UpgradeData.LoadedInstance.doubleScore.quantity);
         Assert.True(BonusManager.IsScoreMultiplierActive);
         Assert.Equal(1f, mission.progress);

@@ -40,11 +40,9 @@ public class GameOverTests
         var log = Log(() => Frames(300));
         Assert.Contains(log, l => l.StartsWith("Firebase event: GameOver") && l.Contains("cause=Pit"));
 
-        gc = Run();
-        UpgradeData.LoadedInstance.headStart.quantity = 1;
+        gc = Run(before: () => UpgradeData.LoadedInstance.headStart.quantity = 1);
         gc.player.transform.position = new Vector3(144, gc.player.transform.position.y, 0);
-        BonusManager.Instance.InitExpendables();
-        Do("send /BonusManager UseHeadStart");
+        Do("click /Canvas/GameplayUi/GameplayUI/Expendables/HeadStart");
         Assert.True(BonusManager.IsScoreHeadStartActive);
         Frames(120);
         Assert.False(GameController.IsGameOver);
@@ -190,17 +188,13 @@ public class GameOverTests
     {
         var gc = MissionScreen(level: 5, coins: 10);
         Do("send /GameController ShowSettingsTab");
-        Assert.Equal("10", At<UnityEngine.UI.InputField>("/Canvas/SettingsTab/ed_coins").text);
-        At<UnityEngine.UI.InputField>("/Canvas/SettingsTab/ed_coins").text = "777";
-        At<UnityEngine.UI.InputField>("/Canvas/SettingsTab/ed_maxScore").text = "1234";
-        Do("send /GameController SaveSettings", "frames 3");
+        Assert.Equal("10", Show("/Canvas/SettingsTab/ed_coins"));
+        Do("set /Canvas/SettingsTab/ed_coins 777", "set /Canvas/SettingsTab/ed_maxScore 1234", "send /GameController SaveSettings", "frames 3");
         Assert.Equal(777, UserData.LoadedInstance.starPoints);
         Assert.Equal(1234, UserData.LoadedInstance.maxScore);
         Assert.Equal(5, UserData.LoadedInstance.level);
 
-        Do("send /GameController ShowSettingsTab");
-        At<UnityEngine.UI.Toggle>("/Canvas/SettingsTab/ed_reset_all").isOn = true;
-        Do("send /GameController SaveSettings", "frames 3");
+        Do("send /GameController ShowSettingsTab", "set /Canvas/SettingsTab/ed_reset_all true", "send /GameController SaveSettings", "frames 3");
         Assert.Equal(0, UserData.LoadedInstance.starPoints);
         Assert.Equal(1, UserData.LoadedInstance.level);
         Assert.False(UserData.LoadedInstance.isTutorialCompleted);

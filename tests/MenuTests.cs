@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,7 +19,7 @@ public class MenuTests
         Do("send /Canvas/Title ShowShop", "frames 5");
         Assert.Equal("active", Show("/Canvas/Shop"));
         Assert.Equal("inactive", Show("/Canvas/Title"));
-        Do("send /Canvas/Title ShowSkins", "frames 5");
+        Do("send /Canvas OpenPanel /Canvas/Skins", "frames 5");
         Assert.Equal("active", Show("/Canvas/Skins"));
         Assert.Equal("inactive", Show("/Canvas/Shop"));
         Do("send /Canvas OpenPanel /Canvas/Levels", "frames 5");
@@ -81,6 +82,22 @@ public class MenuTests
         Assert.Equal("active", Show("/Canvas/Levels/List/ListData/Level3/UnlockButton/UnlockReady"));
         Assert.Equal("inactive", Show("/Canvas/Levels/List/ListData/Level2/UnlockButton/UnlockReady"));
         Assert.Equal((100 - StagesList.GetStage(1).price).ToString(), Show("/Canvas/Levels/CanvasBB/BottomBar/NutPanel/NutScore"));
+        Assert.Equal("active", Show("/Canvas/ModalController/ModalWindow")); // level 2 opens a mission slot
+        Do("click /Canvas/ModalController/ModalWindow/CenterBtn", "frames 5");
+        Assert.Equal("active", Show("/Canvas/Missions"));
+    }
+
+    [Fact]
+    public void MessagesAndClicksReachOnlyWhatThePlayerCanReach()
+    {
+        NewSave();
+        Load("Menus");
+        var log = Log(() => Do("send /Canvas/ModalController/ModalMoney WatchVideo", "send /Canvas/Title ShowShopp", "frames 2"));
+        Assert.Equal(0, UserData.LoadedInstance.starPoints);
+        Assert.Equal(new[] { "Error: SendMessage WatchVideo has no receiver!", "Error: SendMessage ShowShopp has no receiver!" }, log.Where(l => l.StartsWith("Error")));
+        Do("send /Canvas OpenPanel /Canvas/Skins", "frames 20");
+        Assert.Throws<ArgumentException>(() => Do("click /Canvas/Skins/Carousel/Content/Skin_friday/Button/Choose"));
+        Assert.Equal(DefaultSkinNames.None, UserData.LoadedInstance.selectedSkin);
     }
 
     [Fact]

@@ -27,7 +27,8 @@ public class MissionTests
         Slot(0).GetComponent<MissionView>().ClickButton();
         Assert.Equal("active", Show("/Canvas/ModalController/ModalConfirm"));
         Assert.Equal(100, UserData.LoadedInstance.starPoints);
-        Do("click /Canvas/ModalController/ModalConfirm/OkBtn", "frames 2");
+        Do("click /Canvas/ModalController/ModalConfirm/OkBtn", "frames 20");
+        Assert.Equal("inactive", Show("/Canvas/ModalController/ModalConfirm")); // the scene's OK also closes it
         Assert.Equal(25, UserData.LoadedInstance.starPoints);
         Assert.Equal(2, MissionData.LoadedInstance.slots[0].num);
         Assert.Equal("Bump 10 crates", Slot(0).Find("Description/Text").GetComponent<UnityEngine.UI.Text>().text);

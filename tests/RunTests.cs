@@ -83,25 +83,11 @@ public class RunTests
     }
 
     [Fact]
-    public void TestLoopModeStartsAtOnceAndEndsByItself()
+    public void TestLoopModeFromTheHostStartsAtOnceAndRestartsAfterItsTime()
     {
-        MissionScreen();
-        try
-        {
-            Engine.RegisterScene("Main", () =>
-            {
-                Scenes.MainScene();
-                var c = Engine.FindAny("/GameController").GetComponent<GameController>();
-                c.EnableTestLoopMode = true;
-                c.MaxTestSessionTime = 2;
-            });
-            Load("Main");
-            var first = GameController.Instance;
-            Assert.True(GameController.IsGameStarted);
-            Assert.Equal("inactive", Show("/Canvas/MissionScreen"));
-            Frames(150);
-            Assert.NotSame(first, GameController.Instance);
-        }
-        finally { Engine.RegisterScene("Main", Scenes.MainScene); }
+        var output = Host(new[] { "--data", System.IO.Path.Combine(Data, "test-loop"), "--test-loop", "2" },
+            "frames 10", "send /Canvas StartMain", "frames 100", "show /Canvas/MissionScreen", "frames 300");
+        Assert.Contains("inactive", output);
+        Assert.Equal(2, output.Count(l => l == "Logging event: RestartGame")); // at 2 s and 4 s of the 5 s in Main
     }
 }

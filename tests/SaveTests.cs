@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -8,35 +7,30 @@ using static TestGame;
 // job 13: saving and loading progress
 public class SaveTests
 {
-    // a start of the host as its own program, with commands on standard input
-    static string[] Host(string data, params string[] commands)
-    {
-        var start = new ProcessStartInfo("dotnet", $"\"{typeof(Program).Assembly.Location}\" --data \"{data}\"")
-        {
-            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
-        };
-        start.Environment.Remove(Firebase.RemoteConfig.FirebaseRemoteConfig.FileVariable);
-        using var process = Process.Start(start);
-        process.StandardInput.Write(string.Join("\n", commands) + "\n");
-        process.StandardInput.Close();
-        var output = process.StandardOutput.ReadToEnd();
-        process.WaitForExit();
-        return output.Split('\n');
-    }
-
     [Fact]
     public void ASecondStartOfTheHostShowsTheProgressOfTheFirst()
     {
         var data = Path.Combine(Data, "second-start");
-        var first = Host(data, "frames 10", "send /Canvas StartMain", "frames 130", "send /GameController SkipTutorial", "frames 5",
+        var first = Host(new[] { "--data", data }, "frames 10", "send /Canvas StartMain", "frames 130", "send /GameController SkipTutorial", "frames 5",
             "send /GameController InitGame", "frames 700", "send /GameController ToMainMenu", "frames 10", "show /Canvas/Title/Coins");
         Assert.Contains(first, l => l.StartsWith("Firebase event: GameOver"));
         var coins = first.Last(l => l.Length > 0);
         Assert.NotEqual("0", coins);
 
-        var second = Host(data, "frames 10", "show /Canvas/Title/Coins", "send /Canvas StartMain", "frames 5", "show /Canvas/MissionScreen");
+        var second = Host(new[] { "--data", data }, "frames 10", "show /Canvas/Title/Coins", "send /Canvas StartMain", "frames 5", "show /Canvas/MissionScreen");
         Assert.DoesNotContain(second, l => l.StartsWith("Warning: Config loading failed"));
         Assert.Equal(new[] { coins, "active" }, second.Where(l => l == coins || l == "active").ToArray());
+    }
+
+    [Fact]
+    public void QuittingSavesWhatWasLeftUnsavedAndThePreferencesStay()
+    {
+        var data = Path.Combine(Data, "quit");
+        Host(new[] { "--data", data }, "frames 10", "send /Canvas StartMain", "frames 130", "send /GameController ToMainMenu", "frames 10",
+            "send /Canvas StartMain", "frames 130", "send /GameController SkipTutorial", "frames 5"); // the skip itself saves nothing
+        var second = Host(new[] { "--data", data }, "frames 10", "show /Canvas/Title/StagesHint", "send /Canvas StartMain", "frames 5", "show /Canvas/MissionScreen");
+        Assert.Contains("Level up for new stages (inactive)", second); // the title's third start hides the hint
+        Assert.Contains("active", second); // no intro: the mission screen
     }
 
     [Fact]
@@ -45,7 +39,7 @@ public class SaveTests
         var data = Path.Combine(Data, "damaged");
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "savegame.dat"), "not a save");
-        var output = Host(data, "frames 10", "show /Canvas/Title/Coins", "show /Canvas/Title/LevelPanel/Level");
+        var output = Host(new[] { "--data", data }, "frames 10", "show /Canvas/Title/Coins", "show /Canvas/Title/LevelPanel/Level");
         Assert.Contains(output, l => l.StartsWith("Warning: Config loading failed"));
         Assert.Equal(new[] { "0", "1" }, output.Where(l => l.Length > 0).TakeLast(2).ToArray());
     }

@@ -78,9 +78,8 @@ public class SceneryTests
     [Fact]
     public void TheHeadStartEffectClearsObstacles()
     {
-        var gc = Run(spawn: false);
-        UpgradeData.LoadedInstance.headStart.quantity = 1;
-        Do("send /BonusManager UseHeadStart", "frames 1");
+        var gc = Run(before: () => UpgradeData.LoadedInstance.headStart.quantity = 1);
+        Do("click /Canvas/GameplayUi/GameplayUI/Expendables/HeadStart", "frames 1");
         var crate = Object.Instantiate(At("/Tile_1/Crate(Clone)"), gc.player.transform.position + new Vector3(2.5f, 0, 0), Quaternion.identity);
         Frames(30);
         Assert.False(crate);
@@ -121,13 +120,11 @@ public class SceneryTests
         Do("send /Canvas OpenPanel /Canvas/Missions", "frames 3");
         Assert.Equal(50 + 50 + 3 * 400, ((RectTransform)At("/Canvas/Missions/Slots").transform).sizeDelta.x);
 
-        Do("send /Canvas/Title ShowSkins", "frames 20");
+        Do("send /Canvas OpenPanel /Canvas/Skins", "frames 20");
         var swipe = At<SwipeControl>("/Canvas/Skins/Carousel");
-        Engine.SetMouse(new Vector3(900, 360, 0), true);
-        Frames(2);
-        for (int x = 900; x >= 300; x -= 100) { Engine.SetMouse(new Vector3(x, 360, 0), true); Frames(1); }
-        Engine.SetMouse(new Vector3(300, 360, 0), false);
-        Frames(30);
+        Do("mouse 900 360 down", "frames 2");
+        for (int x = 900; x >= 300; x -= 100) Do($"mouse {x} 360 down", "frames 1");
+        Do("mouse 300 360 up", "frames 30");
         Assert.True(swipe.currentValue > 0);
         Assert.True(swipe.smoothValue > 0.5f);
 

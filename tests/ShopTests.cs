@@ -26,7 +26,7 @@ public class ShopTests
         Assert.Equal(60000 - 1200 - ExpendableSlot.price_x2Score - ExpendableSlot.price_x2Coins, UserData.LoadedInstance.starPoints);
         Assert.Equal("1", Show("/Canvas/Shop/SlotHeadstart/Quantity"));
         Assert.Equal("∞", Show("/Canvas/Shop/SlotMoneyDouble/Quantity"));
-        Assert.False(At<UnityEngine.UI.Button>("/Canvas/Shop/SlotMoneyDouble/BuyBtn").interactable);
+        Assert.Throws<System.ArgumentException>(() => Do("click /Canvas/Shop/SlotMoneyDouble/BuyBtn")); // no longer interactable
         Assert.Equal(UserData.LoadedInstance.starPoints.ToString(), Show("/Canvas/Shop/BottomBar/NutPanel/NutScore"));
     }
 

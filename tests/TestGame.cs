@@ -58,13 +58,28 @@ public static class TestGame
     }
 
     /// <summary>A run started from the mission screen, with no boxes falling unless asked.</summary>
-    public static GameController Run(int level = 1, bool spawn = false)
+    public static GameController Run(int level = 1, bool spawn = false, Action before = null)
     {
-        var gc = MissionScreen(level);
+        var gc = MissionScreen(level, before: before);
         Do("send /GameController InitGame");
         Frames(2);
         GameObject.Find("SpawnerBoxes").GetComponent<SpawnerBoxes>().doSpawn = spawn;
         return gc;
+    }
+
+    /// <summary>A start of the host as its own program, with its options and commands on standard input; its output lines.</summary>
+    public static string[] Host(string[] options, params string[] commands)
+    {
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+        start.ArgumentList.Add(typeof(Program).Assembly.Location);
+        foreach (var o in options) start.ArgumentList.Add(o);
+        start.Environment.Remove(Firebase.RemoteConfig.FirebaseRemoteConfig.FileVariable);
+        using var process = System.Diagnostics.Process.Start(start);
+        process.StandardInput.Write(string.Join("\n", commands) + "\n");
+        process.StandardInput.Close();
+        var output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output.Split('\n');
     }
 
     public static void Frames(int n) => Engine.Frames(n);
