@@ -116,11 +116,14 @@ namespace UnityEngine
             return methodCache[key] = m;
         }
 
+        // the method a message calls: one that takes the argument, else one that needs none (it then has no parameters)
+        static MethodInfo Receiver(Type type, string name, bool withArg)
+            => (withArg ? FindMethod(type, name, 1) : null) ?? FindMethod(type, name, 0);
+
         /// <summary>Calls a message on a script as Unity does; an exception is logged, not thrown.</summary>
         public static object Call(Component target, string name, object arg, bool withArg = false)
         {
-            var m = FindMethod(target.GetType(), name, withArg ? 1 : 0);
-            if (m == null && withArg) { m = FindMethod(target.GetType(), name, 0); withArg = false; }
+            var m = Receiver(target.GetType(), name, withArg);
             if (m == null) return null;
             try
             {
@@ -147,7 +150,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (var c in go.components.ToList())
-                if (c is MonoBehaviour && !c.isDestroyed && (FindMethod(c.GetType(), name, 0) ?? FindMethod(c.GetType(), name, 1)) != null)
+                if (c is MonoBehaviour && !c.isDestroyed && Receiver(c.GetType(), name, value != null) != null)
                 {
                     received = true;
                     Call(c, name, value, value != null);

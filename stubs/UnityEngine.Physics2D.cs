@@ -33,7 +33,8 @@ namespace UnityEngine
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f;
+        internal const float DefaultFriction = 0.4f; // Unity's, also for a collider without a material
+        public float friction = DefaultFriction;
     }
 
     public class Rigidbody2D : Behaviour
@@ -193,7 +194,7 @@ namespace UnityEngine
                 if (!now.ContainsKey(kv.Key) && kv.Key.Item1 && kv.Key.Item2) Send(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit");
         }
 
-        static float Friction(Collider2D c) => c.sharedMaterial != null ? c.sharedMaterial.friction : 0.4f;
+        static float Friction(Collider2D c) => c.sharedMaterial != null ? c.sharedMaterial.friction : PhysicsMaterial2D.DefaultFriction;
 
         static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
         {

@@ -65,8 +65,13 @@ namespace UnityEngine
     {
         // the physics materials are missing assets: Sticky holds fast, Slippery has no friction
         public static Object Load(string path)
-            => path.StartsWith("Physics2D/") ? new PhysicsMaterial2D { name = path, friction = path.EndsWith("Sticky") ? 2.5f : path.EndsWith("Slippery") ? 0 : 0.4f }
-                : new Object { name = path };
+        {
+            if (!path.StartsWith("Physics2D/")) return new Object { name = path };
+            var material = new PhysicsMaterial2D { name = path };
+            if (path.EndsWith("Sticky")) material.friction = 2.5f;
+            if (path.EndsWith("Slippery")) material.friction = 0;
+            return material;
+        }
 
         public static T Load<T>(string path) where T : Object
         {
