@@ -151,7 +151,7 @@ public static partial class Scenes
         var c = Prefab(name);
         c.layer = LayerMask.NameToLayer("Dynamic Obstacles");
         Sprite(c, name.ToLower());
-        Body(c, false, 2).mass = 10; // a slam throws it metres high
+        Body(c, false, 2);
         Box<BoxCollider2D>(c, 1, 1);
         Add<CrateBehavior>(c, b => b.Type = type);
         return c;

@@ -1,5 +1,5 @@
 public class Gravity : AbstractBonus, IBonus {
-	public static float bumpForce = 150f;
+	public static float bumpForce = 15f;
 
 	public Gravity (){
 		id = Bonus.Gravity;

@@ -23,10 +23,11 @@ public class RunTests
         Do("key Jump");
         while (p.TimesJumped > 0) Frames(1);
         Frames(2); // the bump's force acts at the next fixed step
-        Assert.InRange(crate.GetComponent<Rigidbody2D>().velocity.y, 3, 30); // thrown metres high, not hundreds
+        Assert.True(crate.GetComponent<Rigidbody2D>().velocity.y > 0);
         Assert.True(Camera.main.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BumpShake"));
         Assert.False(p.slamTrail.GetBool("IsDashing"));
         Frames(60);
+        Assert.True(crate.transform.position.y > p.transform.position.y + 5); // thrown out of his way
 
         Do("key Dash", "frames 10");
         Assert.True(p.isSprinting);

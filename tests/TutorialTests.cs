@@ -46,7 +46,7 @@ public class TutorialTests
             bool grounded = p.TimesJumped == 0 && p.GetComponentInChildren<Foot>().isOnGround && f - pressed > 2; // a press acts at the next fixed step
             bool falling = p.TimesJumped == 1 && p.GetComponent<Rigidbody2D>().velocity.y < 0;
             if (grounded && (Danger(p) || (f % 45 == 0 && (step == Order[0] || step == Order[2] || step == Order[6])))) { Do("key Jump"); pressed = f; }
-            else if (falling && (step == Order[2] || step == Order[6])) Do("key Jump");
+            else if (falling && (step == Order[2] || step == Order[3] || step == Order[6])) Do("key Jump");
             else if (p.canUseSuper && (step == Order[4] || (step == Order[6] && p.TimesJumped == 2))) Do("key Dash");
             Frames(1);
         }
