@@ -50,6 +50,7 @@ public class CrateBehavior : MonoBehaviour {
                 GamecenterController.Instance.ReportAchievment(GamecenterController.Instance.Achievement_create_throw);
             }
         }
+        lastFramePos = transform.position;
 	}
 
 	void OnCollisionEnter2D(Collision2D coll) {

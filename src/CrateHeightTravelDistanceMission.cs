@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class CrateHeightTravelDistanceMission : Mission
 {
-	int cratesDistance = 0;
+	float cratesDistance = 0;
 
 	public CrateHeightTravelDistanceMission(): base()
 	{
@@ -15,7 +15,7 @@ public class CrateHeightTravelDistanceMission : Mission
 		if (isComplete) { return; }
 
 		if (eventType == GameEventType.CrateHeightTravelDistance) {
-			cratesDistance += (int)value;
+			cratesDistance += value;
 		}
 	}
 

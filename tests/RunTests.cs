@@ -20,14 +20,28 @@ public class RunTests
         Assert.True(p.transform.position.y > Scenes.GroundTop + 1.5f);
         Assert.Equal("Slam", Show("/Canvas/GameplayUi/GameplayUI/ControlsLegend/Right/Text"));
         var crate = Object.Instantiate(At("/Tile_1/Crate(Clone)"), p.transform.position + new Vector3(2.5f, -2, 0), Quaternion.identity);
+        var heights = new CrateHeightTravelDistanceMission { conditionTriggersNeeded = 100000, saveProgress = true };
+        MissionManager.Instance.slots[0] = heights;
+        float rise = 0;
+        var lastY = Object.FindObjectsOfType<CrateBehavior>().ToDictionary(c => c, c => c.transform.position.y);
+        void Frame() // the crates' rise, each frame
+        {
+            Frames(1);
+            foreach (var c in Object.FindObjectsOfType<CrateBehavior>())
+            {
+                if (lastY.TryGetValue(c, out var y)) rise += Mathf.Max(0, c.transform.position.y - y);
+                lastY[c] = c.transform.position.y;
+            }
+        }
         Do("key Jump");
-        while (p.TimesJumped > 0) Frames(1);
-        Frames(2); // the bump's force acts at the next fixed step
+        while (p.TimesJumped > 0) Frame();
+        Frame(); Frame(); // the bump's force acts at the next fixed step
         Assert.True(crate.GetComponent<Rigidbody2D>().velocity.y > 0);
         Assert.True(Camera.main.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BumpShake"));
         Assert.False(p.slamTrail.GetBool("IsDashing"));
-        Frames(60);
+        for (int i = 0; i < 60; i++) Frame();
         Assert.True(crate.transform.position.y > p.transform.position.y + 5); // thrown out of his way
+        Assert.InRange(heights.progress, rise - 1, rise + 1); // each metre of the throw counted once
 
         Do("key Dash", "frames 10");
         Assert.True(p.isSprinting);
