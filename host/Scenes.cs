@@ -256,6 +256,7 @@ public static partial class Scenes
         ui.Missions = list;
         ui.ShowSkipButton = showSkip;
         ui.missionViewPrefab = MissionInProgress();
+        ui.missionViewCompletePrefab = MissionComplete();
         ui.missionViewLockedPrefab = MissionLocked();
         Add<Missions>(screen, m => { m.lbl_coinsNum = Nuts(UI("BottomBar", screen.transform).transform); m.MissionManagerUi = ui; });
     }
@@ -279,6 +280,7 @@ public static partial class Scenes
         v.img_icon = Img("Icon", p.transform);
         var skip = Btn("SkipBtn", p.transform);
         v.skipFee = Label("Fee", skip.transform);
+        skip.onClick.AddPersistentListener(v, "ClickButton");
         v.button = skip.gameObject;
         return p;
     }
@@ -292,6 +294,7 @@ public static partial class Scenes
         v.description = Label("Text", p.transform);
         v.num = Label("Num", p.transform);
         v.reward = Label("Reward", p.transform);
+        p.AddComponent<Button>().onClick.AddPersistentListener(v, "ClickButton"); // the whole view claims
         v.button = Btn("ClaimBtn", p.transform).gameObject;
         return p;
     }

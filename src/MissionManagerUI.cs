@@ -9,6 +9,7 @@ public class MissionManagerUI : MonoBehaviour
     public GameObject slotsContainer;
     public MissionsList Missions;
     public GameObject missionViewPrefab;
+    public GameObject missionViewCompletePrefab;
     public GameObject missionViewLockedPrefab;
     public bool ShowSkipButton = true;
     private int[] MissionSlotsUnlockLevels = new int[] { 1, 7, 11 };
@@ -66,7 +67,7 @@ public class MissionManagerUI : MonoBehaviour
 
             if (missionData.slots[i].isComplete)
             {
-                slotView = Instantiate(missionViewPrefab);
+                slotView = Instantiate(missionViewCompletePrefab);
             }
             else
             {

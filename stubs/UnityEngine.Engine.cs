@@ -320,8 +320,9 @@ namespace UnityEngine
             if (v.GetType().IsSerializable && !(v is Delegate))
             {
                 var r = v.GetType().IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
-                foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(r, CopyValue(f.GetValue(v), map));
+                for (var t = v.GetType(); t != null; t = t.BaseType) // a base class's private fields too
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(r, CopyValue(f.GetValue(v), map));
                 return r;
             }
             return v;

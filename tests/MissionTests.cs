@@ -24,7 +24,7 @@ public class MissionTests
     public void SkippingAsksToConfirmThenTakesTheFeeAndPutsTheNextMission()
     {
         MissionScreen(level: 2, coins: 100);
-        Slot(0).GetComponent<MissionView>().ClickButton();
+        Do("click /Canvas/MissionScreen/Slots/MissionInProgress(Clone)/SkipBtn");
         Assert.Equal("active", Show("/Canvas/ModalController/ModalConfirm"));
         Assert.Equal(100, UserData.LoadedInstance.starPoints);
         Do("click /Canvas/ModalController/ModalConfirm/OkBtn", "frames 20");
@@ -33,7 +33,7 @@ public class MissionTests
         Assert.Equal(2, MissionData.LoadedInstance.slots[0].num);
         Assert.Equal("Bump 10 crates", Slot(0).Find("Description/Text").GetComponent<UnityEngine.UI.Text>().text);
 
-        Slot(0).GetComponent<MissionView>().ClickButton();
+        Do("click /Canvas/MissionScreen/Slots/MissionInProgress(Clone)/SkipBtn");
         Assert.Equal("active", Show("/Canvas/ModalController/ModalMoney"));
         Assert.Equal(2, MissionData.LoadedInstance.slots[0].num);
     }
@@ -137,7 +137,7 @@ public class MissionTests
         UserData.LoadedInstance.level = 2;
         MissionData.LoadedInstance.slots[0] = new GamesPlayedMission { progress = 1, conditionTriggersNeeded = 1, reward = 50 };
         Load("Menus");
-        Do("send /Canvas OpenPanel /Canvas/Missions", "frames 3", "send /Canvas/Missions ClaimMissionReward 0", "frames 2");
+        Do("send /Canvas OpenPanel /Canvas/Missions", "frames 3", "click /Canvas/Missions/Slots/MissionComplete(Clone)", "frames 2");
         Assert.Equal(50, UserData.LoadedInstance.starPoints);
         Assert.Equal("Play 1 game", At("/Canvas/Missions/Slots").transform.GetChild(0).Find("Description/Text").GetComponent<UnityEngine.UI.Text>().text);
     }
