@@ -280,7 +280,7 @@ public class SwipeControl : MonoBehaviour {
 						}
 						//Horrendous shifty process, but it finds a good time to estimate swiping speed.
 						//Will not work if there are almost no updates in between swiping sequences.
-						for (int i = 1; i < prevSmoothValue.Length; i++) {
+						for (int i = prevSmoothValue.Length - 1; i > 0; i--) {
 							prevSmoothValue[i] = prevSmoothValue[i - 1] ;
 						}
 						prevSmoothValue[0] = smoothValue;

@@ -124,8 +124,9 @@ public class SceneryTests
         var swipe = At<SwipeControl>("/Canvas/Skins/Carousel");
         Do("mouse 900 360 down", "frames 2");
         for (int x = 900; x >= 300; x -= 100) Do($"mouse {x} 360 down", "frames 1");
+        float underFinger = swipe.smoothValue;
         Do("mouse 300 360 up", "frames 30");
-        Assert.True(swipe.currentValue > 0);
+        Assert.True(swipe.currentValue > Mathf.Round(underFinger)); // a quick swipe flicks on past it
         Assert.True(swipe.smoothValue > 0.5f);
 
         var toggler = At<ButtonToggler>("/Canvas/Title/Settings/SoundBtn");
