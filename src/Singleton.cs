@@ -13,6 +13,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour {
         if (_instance == null)
         {
             _instance = this as T;
+            applicationIsQuitting = false;
         }
 
 #if UNITY_EDITOR

@@ -20,4 +20,16 @@ public class LaunchTests
         Assert.Equal("Stage 1", Show("/Canvas/Title/LevelPanel/LevelName"));
         Assert.Equal(new[] { DefaultSkinNames.Dafault }, UserData.LoadedInstance.unlockedSkins);
     }
+
+    [Fact]
+    public void ASingletonMadeAgainAfterTheOldOneIsDestroyedIsTheInstance()
+    {
+        Menus();
+        var old = ScreenshotShare.Instance;
+        Object.Destroy(old);
+        Frames(1);
+        var again = old.gameObject.AddComponent<ScreenshotShare>();
+        again.txdToShare = old.txdToShare;
+        Assert.Same(again, ScreenshotShare.Instance);
+    }
 }
