@@ -94,10 +94,12 @@ public static class GameFeatures
     public static FeatureLevelStruct GetFeaturesOnlyAt(int level)
     {
         initFeatureList();
+        var features = GetInitedStruct();
         if (FeatureLevel != null)
-            return FeatureLevel
-                .Where((fl) => fl.Value == level).Select((fl) => fl.Key).FirstOrDefault();
-        return default(FeatureLevelStruct);
+            foreach (var struc in FeatureLevel
+                .Where((fl) => fl.Value == level).Select((fl) => fl.Key))
+                features.Merge(struc);
+        return features;
     }
 
     public static void ReportBonusAchievement(Bonus bonus)
