@@ -62,6 +62,11 @@ public class LocationManager : MonoBehaviour
 			if (availableLocations.Keys.Contains(locationSkinsOrder[i]))
 				return i;
 		}
+		for (int i = 0; i < currentLocationNumber; i++)
+		{
+			if (availableLocations.Keys.Contains(locationSkinsOrder[i]))
+				return i;
+		}
 		return 0;
 	}
 	bool isLocationAvailable(int num)
