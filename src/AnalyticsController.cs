@@ -67,7 +67,7 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 			Debug.Log("AnalyticsController : CompleteInit");
 		}
 
-		if (uniqueUserID != string.Empty)
+		if (!string.IsNullOrEmpty(uniqueUserID))
 		{
 			FirebaseAnalytics.SetUserId(uniqueUserID);
 		}

@@ -33,5 +33,6 @@ public class ButtonToggler : MonoBehaviour {
 		}	else {
 			img.sprite = startSprite;
 		}
+		_isOn = img.sprite == startSprite;
 	}
 }

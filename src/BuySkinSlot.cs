@@ -86,6 +86,7 @@ public class BuySkinSlot : MonoBehaviour
 		if (tmp.HasValue)
 		{
 			skinData = tmp.Value;
+			IsLocked = false;
 
 			if (UserData.LoadedInstance.selectedSkin == skinName)
 			{
@@ -93,7 +94,6 @@ public class BuySkinSlot : MonoBehaviour
 				return;
 			}
 
-			IsLocked = false;
 			switch (skinData.unlockType)
 			{
 				case  DefaultSkinData.UnlockType.Level: 

@@ -60,6 +60,10 @@ public class CarouselResizer : MonoBehaviour {
 				                                               );
 
 			}
+			else
+			{
+				childRectTransforms[i].sizeDelta = startDelta[i];
+			}
 
 		}
 	}

@@ -245,7 +245,7 @@ public class GameController : MonoBehaviour
     {
         if (IsGamePaused || IsGameOver) { return; }
 
-        scoreLabel.text = GamePoints.ToString("####");
+        scoreLabel.text = GamePoints.ToString("###0");
         starScoreLabel.text = starPoints.ToString();
         UserData.LoadedInstance.starPoints = starPoints;
 
@@ -383,7 +383,8 @@ public class GameController : MonoBehaviour
         float.TryParse(GameObject.Find("ed_bonuslessScore").GetComponent<InputField>().text, out UserData.LoadedInstance.bonuslessScore);
         int.TryParse(GameObject.Find("ed_level").GetComponent<InputField>().text, out UserData.LoadedInstance.level);
         int coins = UserData.LoadedInstance.starPoints;
-        int.TryParse(GameObject.Find("ed_coins").GetComponent<InputField>().text, out coins);
+        if (!int.TryParse(GameObject.Find("ed_coins").GetComponent<InputField>().text, out coins))
+            coins = UserData.LoadedInstance.starPoints;
         UserData.LoadedInstance.starPoints = coins;
 
         bool resetSaveFile = GameObject.Find("ed_reset_all").GetComponent<Toggle>().isOn;

@@ -62,6 +62,10 @@ public class GameOverScreenUI : MonoBehaviour
         anim = GetComponent<Animator>();
         canvasGroup = GetComponent<CanvasGroup>();
         RefrshCons(UserData.LoadedInstance.starPoints);
+    }
+
+    private void OnEnable()
+    {
         UserData.OnStarPointChanged += RefrshCons;
     }
 
@@ -92,13 +96,13 @@ public class GameOverScreenUI : MonoBehaviour
             var t = Mathf.Clamp01(timer / ScoreCalcTime);
 
             float score = Mathf.Lerp(0, GameController.GamePoints, t);
-            TextSoreDigitsCurrent.text = score.ToString("####");
+            TextSoreDigitsCurrent.text = score.ToString("###0");
 
             timer += Time.unscaledDeltaTime;
 
             if (t >= 1f)
             {
-                TextSoreDigitsCurrent.text = GameController.GamePoints.ToString("####");
+                TextSoreDigitsCurrent.text = GameController.GamePoints.ToString("###0");
                 IsScoreCalculating = false;
             }
         }
@@ -165,6 +169,7 @@ public class GameOverScreenUI : MonoBehaviour
         TextSoreDigitsBest.text = (UserData.LoadedInstance.maxScore).ToString();
         TextSoreDigitsCurrent.text = "0";
         IsScoreCalculating = true;
+        timer = 0;
 
         if (!MissionManager.Instance)
         {

@@ -118,6 +118,9 @@ public class GamecenterController : MonoBehaviour
 
     private void InitAndroid()
     {
+        GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+        GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
+        GooglePlayManager.ActionScoreSubmited -= OnScoreSubmited;
         GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
         GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
         GooglePlayManager.ActionScoreSubmited += OnScoreSubmited;

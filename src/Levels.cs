@@ -29,7 +29,7 @@ public class Levels : MonoBehaviour
         // animate next item too
         item = btns.FirstOrDefault(b => b.level == UserData.LoadedInstance.level + 1);
         if (item) {
-            ExpandListItem(item.transform.parent.gameObject.GetComponent<Animator>());
+            item.transform.parent.gameObject.GetComponent<Animator>().SetBool(isExpandedAnimBool, true);
         }
     }
 

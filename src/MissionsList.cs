@@ -942,7 +942,7 @@ public class MissionsList : MonoBehaviour
         int missionStructIndex = index;
         if(index>=Missions.Count)
         {
-            missionStructIndex = index % (Missions.Count - cycleStartFrom) + cycleStartFrom;
+            missionStructIndex = (index - cycleStartFrom) % (Missions.Count - cycleStartFrom) + cycleStartFrom;
         }
 
         var missionStruct = Missions[missionStructIndex];

@@ -333,6 +333,7 @@ public class Player : MonoBehaviour
 			Spine.AnimationState.CompleteDelegate complete = null;
 			GameSoundManager.PlaySound(SoundType.BlackHoleOpen);
 			complete = delegate(Spine.AnimationState state, int trackIndex, int loopCount) {
+				if (trackIndex != 1) return;
 				state.Complete -= complete;
 				state.SetAnimation(1, "LuchIdle", true);
 				GameSoundManager.PlaySound( SoundType.BlackHoleOperational );

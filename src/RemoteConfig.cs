@@ -42,7 +42,7 @@ public class RemoteConfig : MonoSingleton<RemoteConfig> {
             FirebaseRemoteConfig.FetchAsync(t)
                 .ContinueWith((Task result) => {
                     Debug.Log("RemoteSettings: FetchAsync done");
-                    if (result.IsCompleted) {
+                    if (result.Status == TaskStatus.RanToCompletion) {
                         FirebaseRemoteConfig.ActivateFetched();
                         LoadValues();
                     } else if (result.IsFaulted) {

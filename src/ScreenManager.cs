@@ -78,9 +78,9 @@ public class ScreenManager : MonoBehaviour
             return;
 
         anim.gameObject.SetActive(true);
-        CloseCurrent();
-
         bool alreadyOpen = m_Open == null;
+
+        CloseCurrent();
         
         m_Open = anim;
         

@@ -36,6 +36,7 @@ public class UILevelPanel : MonoBehaviour
     public void InitLevelPanel(GameObject _parentScreen, Text _lbl_coins = null)
     {
         StagesList.Init();
+        RemoteConfig.OnConfigLoaded -= OnConfigLoaded;
         RemoteConfig.OnConfigLoaded += OnConfigLoaded;
         anim = GetComponent<Animator>();
         parentScreen = _parentScreen;
@@ -76,6 +77,11 @@ public class UILevelPanel : MonoBehaviour
         }
 
 
+    }
+
+    void OnDestroy()
+    {
+        RemoteConfig.OnConfigLoaded -= OnConfigLoaded;
     }
 
     void OnConfigLoaded(){
