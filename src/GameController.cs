@@ -383,8 +383,9 @@ public class GameController : MonoBehaviour
         float.TryParse(GameObject.Find("ed_bonuslessScore").GetComponent<InputField>().text, out UserData.LoadedInstance.bonuslessScore);
         int.TryParse(GameObject.Find("ed_level").GetComponent<InputField>().text, out UserData.LoadedInstance.level);
         int coins = UserData.LoadedInstance.starPoints;
-        if (!int.TryParse(GameObject.Find("ed_coins").GetComponent<InputField>().text, out coins))
-            coins = UserData.LoadedInstance.starPoints;
+        int parsedCoins;
+        if (int.TryParse(GameObject.Find("ed_coins").GetComponent<InputField>().text, out parsedCoins))
+            coins = parsedCoins;
         UserData.LoadedInstance.starPoints = coins;
 
         bool resetSaveFile = GameObject.Find("ed_reset_all").GetComponent<Toggle>().isOn;

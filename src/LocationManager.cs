@@ -57,15 +57,10 @@ public class LocationManager : MonoBehaviour
 
 	int getNextAvailableLocationNumber()
 	{
-		for (int i = currentLocationNumber + 1; i < locationSkinsOrder.Count; i++)
+		for (int i = currentLocationNumber + 1; i < currentLocationNumber + locationSkinsOrder.Count; i++)
 		{
-			if (availableLocations.Keys.Contains(locationSkinsOrder[i]))
-				return i;
-		}
-		for (int i = 0; i < currentLocationNumber; i++)
-		{
-			if (availableLocations.Keys.Contains(locationSkinsOrder[i]))
-				return i;
+			if (availableLocations.Keys.Contains(locationSkinsOrder[i % locationSkinsOrder.Count]))
+				return i % locationSkinsOrder.Count;
 		}
 		return 0;
 	}
