@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// job 9: bonuses from power-ups, their effects and expiry; boosters
+// bonuses from power-ups, their effects and expiry; boosters
 public class BonusTests
 {
     static GameObject CrateAt(float x, float y = 0.5f)

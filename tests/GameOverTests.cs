@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// jobs 10 and 11: death, game over, resurrection, ads, rate prompt; pause, restart, menus, settings tab
+// death, game over, resurrection, ads, rate prompt; pause, restart, menus, settings tab
 public class GameOverTests
 {
     static GameObject CrateAhead(Player p, float dx)

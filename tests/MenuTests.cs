@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// jobs 2, 3 and 14: title and navigation, level up, options
+// title and navigation, level up, options
 public class MenuTests
 {
     [Fact]

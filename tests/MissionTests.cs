@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// jobs 6 and 8: the missions screen, and mission progress in a run
+// the missions screen, and mission progress in a run
 public class MissionTests
 {
     static Transform Slot(int i) => At("/Canvas/MissionScreen/Slots").transform.GetChild(i);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// job 7: a run, its controls, score, coins, crates, spawned boxes, locations, test-loop mode
+// a run, its controls, score, coins, crates, spawned boxes, locations, test-loop mode
 public class RunTests
 {
     [Fact]

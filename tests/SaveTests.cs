@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static TestGame;
 
-// job 13: saving and loading progress
+// saving and loading progress
 public class SaveTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// jobs 15 and 16: the scenery's behaviours and the UI helpers
+// the scenery's behaviours and the UI helpers
 public class SceneryTests
 {
     static string Playing(string path, int track = 0) => At<SkeletonAnimation>(path).state.GetCurrent(track)?.Animation.Name;

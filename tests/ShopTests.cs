@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// jobs 4 and 5: boosters, coin packs, remote prices, skins
+// boosters, coin packs, remote prices, skins
 public class ShopTests
 {
     static void OpenShop()

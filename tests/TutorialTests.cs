@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static TestGame;
 
-// job 12: the tutorial
+// the tutorial
 public class TutorialTests
 {
     static readonly string[] Order =
