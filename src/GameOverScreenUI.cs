@@ -61,12 +61,12 @@ public class GameOverScreenUI : MonoBehaviour
     {
         anim = GetComponent<Animator>();
         canvasGroup = GetComponent<CanvasGroup>();
-        RefrshCons(UserData.LoadedInstance.starPoints);
+        RefreshCoins(UserData.LoadedInstance.starPoints);
     }
 
     private void OnEnable()
     {
-        UserData.OnStarPointChanged += RefrshCons;
+        UserData.OnStarPointChanged += RefreshCoins;
     }
 
     private void OnDestroy()
@@ -76,10 +76,10 @@ public class GameOverScreenUI : MonoBehaviour
 
     private void OnDisable()
     {
-        UserData.OnStarPointChanged -= RefrshCons;
+        UserData.OnStarPointChanged -= RefreshCoins;
     }
 
-    private void RefrshCons(int value)
+    private void RefreshCoins(int value)
     {
         TextSoreNutDigits.text = value.ToString();
     }

@@ -9,7 +9,7 @@ public class Levels : MonoBehaviour
     int isExpandedAnimBool = Animator.StringToHash("IsExpanded");
 
     void OnEnable() {
-        RefrshCons();
+        RefreshCoins();
         CenterList();
     }
 
@@ -33,7 +33,7 @@ public class Levels : MonoBehaviour
         }
     }
 
-    private void RefrshCons(){
+    private void RefreshCoins(){
         Text starText = transform.Find("CanvasBB/BottomBar/NutPanel/NutScore").GetComponent<Text>();
         starText.text = UserData.LoadedInstance.starPoints.ToString();
     }
@@ -47,7 +47,7 @@ public class Levels : MonoBehaviour
             UserData.LoadedInstance.level = level;
 
             RefreshList();
-            RefrshCons();
+            RefreshCoins();
 
             MenuSoundManager.PlaySound(SoundType.MenuClaimReward);
             return true;

@@ -16,9 +16,9 @@ public class Missions : MonoBehaviour
             lbl_coinsNum = transform.Find("BottomBar/NutPanel/NutScore").GetComponent<Text>();
         }
 
-        RefrshCons(UserData.LoadedInstance.starPoints);
+        RefreshCoins(UserData.LoadedInstance.starPoints);
 
-        UserData.OnStarPointChanged += RefrshCons;
+        UserData.OnStarPointChanged += RefreshCoins;
 
 		string action = "Screen";
 		var parameters = new Dictionary<string, object>();
@@ -35,7 +35,7 @@ public class Missions : MonoBehaviour
     //unsubscribe from the events changing the number of coins
     void OnDisable()
     {
-        UserData.OnStarPointChanged -= RefrshCons;
+        UserData.OnStarPointChanged -= RefreshCoins;
     }
 
     //invoked by Unity on start up
@@ -46,7 +46,7 @@ public class Missions : MonoBehaviour
     }
 
     //method refreshing the coin count to the label with passed value
-    private void RefrshCons(int value)
+    private void RefreshCoins(int value)
     {
         lbl_coinsNum.text = value.ToString();
     }

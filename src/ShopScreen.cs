@@ -7,8 +7,8 @@ public class ShopScreen : MonoBehaviour
     
     void OnEnable()
     {
-        RefrshCons(UserData.LoadedInstance.starPoints);
-        UserData.OnStarPointChanged += RefrshCons;
+        RefreshCoins(UserData.LoadedInstance.starPoints);
+        UserData.OnStarPointChanged += RefreshCoins;
 
 		string action = "Screen";
 		var parameters = new Dictionary<string, object>();
@@ -25,11 +25,11 @@ public class ShopScreen : MonoBehaviour
     //unsubscribe from the events changing the number of coins
     void OnDisable()
     {
-        UserData.OnStarPointChanged -= RefrshCons;
+        UserData.OnStarPointChanged -= RefreshCoins;
     }
     
     //method refreshing the coin count to the label with passed value
-    private void RefrshCons(int value)
+    private void RefreshCoins(int value)
     {
         //updates the number of coins the user has in the bottom left corner
         Transform t = this.transform.Find("BottomBar/NutPanel/NutScore");

@@ -6,7 +6,7 @@ public class SkinsScreen : MonoBehaviour
 {
     void OnEnable()
     {
-        RefrshCoins();
+        RefreshCoins();
         CenterList();
 
 		string action = "Screen";
@@ -34,7 +34,7 @@ public class SkinsScreen : MonoBehaviour
     }
 
     //method refreshing the coin count to the label
-    private void RefrshCoins()
+    private void RefreshCoins()
     {
         Text starText = transform.Find("BottomBar/NutPanel/NutScore").GetComponent<Text>();
         starText.text = UserData.LoadedInstance.starPoints.ToString();

@@ -28,8 +28,8 @@ public class Title : MonoBehaviour
 
     private void OnEnable()
     {
-		UserData.OnStarPointChanged += RefrshCons;
-        RefrshCons(UserData.LoadedInstance.starPoints);
+		UserData.OnStarPointChanged += RefreshCoins;
+        RefreshCoins(UserData.LoadedInstance.starPoints);
         ui_levelPanel.InitLevelPanel(this.gameObject, lbl_Score);
         isSettingsShown = false;
         AnalyticsController.LogEvent("Screen", new Dictionary<string, object> { { "screen", "Title" } });
@@ -42,10 +42,10 @@ public class Title : MonoBehaviour
 
     void OnDisable()
     {
-        UserData.OnStarPointChanged -= RefrshCons;
+        UserData.OnStarPointChanged -= RefreshCoins;
     }
 
-    private void RefrshCons(int value)
+    private void RefreshCoins(int value)
     {
         lbl_Score.text = value.ToString();
     }
