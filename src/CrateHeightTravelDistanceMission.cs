@@ -19,7 +19,7 @@ public class CrateHeightTravelDistanceMission : Mission
 		}
 	}
 
-	override public void ReEvaluateCondidion()
+	override public void ReEvaluateCondition()
 	{
 		if (isComplete) { return; }
 

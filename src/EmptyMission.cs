@@ -8,7 +8,7 @@ public class EmptyMission : Mission
 		this.conditionTriggersNeeded = 10;
 	}
 
-	override public void ReEvaluateCondidion()
+	override public void ReEvaluateCondition()
 	{
 
 	}

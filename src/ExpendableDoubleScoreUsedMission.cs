@@ -19,7 +19,7 @@ public class ExpendableDoubleScoreUsedMission : Mission
 		}
 	}
 
-	override public void ReEvaluateCondidion()
+	override public void ReEvaluateCondition()
 	{
 		if (isComplete) { return; }
 

@@ -23,7 +23,7 @@ public class HeroOnCrateTavelDistanceMission : Mission
 		}
 	}
 
-	override public void ReEvaluateCondidion()
+	override public void ReEvaluateCondition()
 	{
 		if (isComplete) { return; }
 

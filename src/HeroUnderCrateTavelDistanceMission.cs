@@ -24,7 +24,7 @@ public class HeroUnderCrateTavelDistanceMission : Mission
 		}
 	}
 
-	override public void ReEvaluateCondidion()
+	override public void ReEvaluateCondition()
 	{
 		if (isComplete) { return; }
 

@@ -30,7 +30,7 @@ public abstract class Mission
 		}
 	}
 
-	virtual public void ReEvaluateCondidion()
+	virtual public void ReEvaluateCondition()
 	{
 
 	}

@@ -41,7 +41,7 @@ public class MissionManager : MonoBehaviour, INotificable {
 			return;
 		}
 		Instance.doEvaluation = true;
-		Instance.StartCoroutine(Instance.ReEvaluateCondidions());
+		Instance.StartCoroutine(Instance.ReEvaluateConditions());
 	}
 
 	public static void OnGameOver()
@@ -80,12 +80,12 @@ public class MissionManager : MonoBehaviour, INotificable {
 		return missionData;
 	}
 
-	IEnumerator ReEvaluateCondidions()
+	IEnumerator ReEvaluateConditions()
 	{
 		while (doEvaluation){
 			yield return new WaitForEndOfFrame();
 			foreach (Mission mission in slots) {
-				mission.ReEvaluateCondidion();
+				mission.ReEvaluateCondition();
 			}
 		}
 

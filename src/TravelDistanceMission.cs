@@ -20,7 +20,7 @@ public class TravelDistanceMission : Mission
         }
     }
 
-    public override void ReEvaluateCondidion()
+    public override void ReEvaluateCondition()
     {
         if (isComplete) return;
 

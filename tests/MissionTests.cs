@@ -82,10 +82,10 @@ public class MissionTests
         {
             mission.conditionTriggersNeeded = 1000;
             foreach (var e in all.Where(e => !events.Contains(e))) mission.Notify(e, 2);
-            mission.ReEvaluateCondidion();
+            mission.ReEvaluateCondition();
             Assert.True(mission.progress == 0, mission.GetType().Name + " counted another event");
             foreach (var e in events) mission.Notify(e, 2);
-            mission.ReEvaluateCondidion();
+            mission.ReEvaluateCondition();
             Assert.True(mission.progress > 0, mission.GetType().Name + " missed its event");
         }
     }
