@@ -52,7 +52,7 @@ public class BonusManager : MonoBehaviour
 		}
 	}
 
-	public static void PickpBonus(IBonus bonus)
+	public static void PickUpBonus(IBonus bonus)
 	{
 		if (bonus.Id == Bonus.None) {
 			return;
@@ -88,7 +88,7 @@ public class BonusManager : MonoBehaviour
 
 	public void InitExpendables()
 	{
-		ResetExpebdaleFlags();
+		ResetExpendableFlags();
 		headStartOffer.SetActive(UpgradeData.LoadedInstance.headStart.IsAvailable());
 		doubleScoreOffer.SetActive(UpgradeData.LoadedInstance.doubleScore.IsAvailable());
 	}
@@ -135,7 +135,7 @@ public class BonusManager : MonoBehaviour
 		doubleScoreOffer.SetActive(false);
 	}
 
-	public void ResetExpebdaleFlags()
+	public void ResetExpendableFlags()
 	{
 		if (headStartCoroutine != null) {
 			StopCoroutine(headStartCoroutine);

@@ -589,7 +589,7 @@ public class GameController : MonoBehaviour
 
         player.Reset();
 
-        BonusManager.Instance.ResetExpebdaleFlags();
+        BonusManager.Instance.ResetExpendableFlags();
 
         MissionManager.OnGameStart();
 

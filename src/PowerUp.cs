@@ -23,6 +23,6 @@ public class PowerUp : MonoBehaviour
 
         Destroy(this.gameObject);
 
-        BonusManager.PickpBonus(assignedBonus);
+        BonusManager.PickUpBonus(assignedBonus);
     }
 }

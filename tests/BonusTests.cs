@@ -51,13 +51,13 @@ public class BonusTests
     {
         var gc = Run(level: 5);
         var p = gc.player;
-        BonusManager.PickpBonus(new Jumper());
+        BonusManager.PickUpBonus(new Jumper());
         CrateAt(p.transform.position.x + 1.2f);
         Frames(90);
         Assert.False(GameController.IsGameOver);
         Assert.Equal(Bonus.None, BonusManager.currentBonus.Id);
 
-        BonusManager.PickpBonus(new Jumper());
+        BonusManager.PickUpBonus(new Jumper());
         p.transform.position = new Vector3(145, p.transform.position.y, 0);
         Frames(120);
         Assert.False(GameController.IsGameOver);
@@ -68,7 +68,7 @@ public class BonusTests
     static GameObject SlamBeside(IBonus bonus, int level, System.Action<GameObject> before = null)
     {
         var p = Run(level).player;
-        BonusManager.PickpBonus(bonus);
+        BonusManager.PickUpBonus(bonus);
         Do("key Jump", "frames 10");
         var crate = CrateAt(p.transform.position.x + 2.5f);
         before?.Invoke(crate);
@@ -105,7 +105,7 @@ public class BonusTests
     {
         var gc = Run(level: 3);
         var p = gc.player;
-        BonusManager.PickpBonus(new DuckRain());
+        BonusManager.PickUpBonus(new DuckRain());
         Slam(p);
         var duck = Object.FindObjectsOfType<Duck>().Single();
         var crate = CrateAt(duck.transform.position.x);
@@ -121,7 +121,7 @@ public class BonusTests
     {
         var gc = Run(level: 21);
         var rb = gc.player.GetComponent<Rigidbody2D>();
-        BonusManager.PickpBonus(new Moonwalk());
+        BonusManager.PickUpBonus(new Moonwalk());
         Frames(60);
         Assert.Equal(-3f, rb.gravityScale);
         Assert.True(gc.player.transform.localScale.y < 0);
@@ -139,7 +139,7 @@ public class BonusTests
     {
         var gc = Run(level: 28);
         Frames(130); // the start dash's cooldown
-        BonusManager.PickpBonus(new BlackHole());
+        BonusManager.PickUpBonus(new BlackHole());
         Do("key Dash", "frames 2");
         Assert.Equal("active", Show("/Player/BlackHole/Effect"));
         Assert.True(gc.player.particleRay.isPlaying);
@@ -152,7 +152,7 @@ public class BonusTests
     {
         var gc = Run(level: 7);
         Object.Destroy(At("/Tile_1/PowerUp"));
-        BonusManager.PickpBonus(new Charge());
+        BonusManager.PickUpBonus(new Charge());
         Do("key Dash", "frames 2");
         Frames(130);
         Do("key Dash", "frames 2");
