@@ -28,7 +28,7 @@ public class BuySkinSlot : MonoBehaviour
 
 	private bool previewIsLocked = false;
 
-	private bool isAvaible = true;
+	private bool isAvailable = true;
 
 	void Awake () 
 	{
@@ -81,7 +81,7 @@ public class BuySkinSlot : MonoBehaviour
 		DisableAllChangableElements();
 		
 		var tmp = DefaultSkis.getSkin(skinName);
-		isAvaible = false;
+		isAvailable = false;
 
 		if (tmp.HasValue)
 		{
@@ -97,8 +97,8 @@ public class BuySkinSlot : MonoBehaviour
 			switch (skinData.unlockType)
 			{
 				case  DefaultSkinData.UnlockType.Level: 
-					var levelfeatuures = GameFeatures.GetFeaturesAt(UserData.LoadedInstance.level).CharSkins;
-					if (levelfeatuures.Contains(skinData.levelUnlockName))
+					var levelFeatures = GameFeatures.GetFeaturesAt(UserData.LoadedInstance.level).CharSkins;
+					if (levelFeatures.Contains(skinData.levelUnlockName))
 						SetAvailableToSelectView();
 					else 
 					{
@@ -129,7 +129,7 @@ public class BuySkinSlot : MonoBehaviour
 		
 		ButtonContainer.transform.Find("LevelUp").gameObject.SetActive(true);
 
-		SetUnaviable();
+		SetUnavailable();
 	}
 	void SetBuyClosedView()
 	{
@@ -144,7 +144,7 @@ public class BuySkinSlot : MonoBehaviour
 			NutPanel.transform.Find("NutScore").GetComponent<Text>().text = skinData.moneyCost.ToString();
 		}
 
-		SetUnaviable();
+		SetUnavailable();
 	}
 
 	void SetFBClosedView()
@@ -157,7 +157,7 @@ public class BuySkinSlot : MonoBehaviour
 		if (NutPanel)
 			NutPanel.gameObject.SetActive(false);
 	
-		SetUnaviable();
+		SetUnavailable();
 	}
 
 	void SetTwitterClosedView()
@@ -170,12 +170,12 @@ public class BuySkinSlot : MonoBehaviour
 		if (NutPanel)
 			NutPanel.gameObject.SetActive(false);
 
-		SetUnaviable();
+		SetUnavailable();
 	}
 
 	void SetAvailableToSelectView()
 	{
-		isAvaible = true;
+		isAvailable = true;
 		if (BG)
 			BG.Find("Available").gameObject.SetActive(true);
 
@@ -184,7 +184,7 @@ public class BuySkinSlot : MonoBehaviour
 
 	void SetCurrentlySelectedView()
 	{
-		isAvaible = true;
+		isAvailable = true;
 		if (BG)
 			BG.Find("Selected").gameObject.SetActive(true);
 
@@ -216,7 +216,7 @@ public class BuySkinSlot : MonoBehaviour
 
 	public void OnChoosenSkinClick()
 	{		
-		if (!isAvaible || GameController.Instance == null)	return;
+		if (!isAvailable || GameController.Instance == null)	return;
 
 		if (SkinManager.Instance.ChoosenSkinSlot.skinName != skinName)
 			ChooseSkin();
@@ -267,7 +267,7 @@ public class BuySkinSlot : MonoBehaviour
 		ButtonContainer.SetActive(true);
 	}
 
-	void SetUnaviable()
+	void SetUnavailable()
 	{
 		previewIsLocked = true;
 		IsLocked = true;

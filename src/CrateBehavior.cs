@@ -20,7 +20,7 @@ public class CrateBehavior : MonoBehaviour {
 
     private static float maxY;
 
-    private static bool DontREportAchievement;
+    private static bool DontReportAchievement;
 
 	void Awake() {
 		rend = GetComponent<SpriteRenderer>();
@@ -45,8 +45,8 @@ public class CrateBehavior : MonoBehaviour {
                 NotificationManager.Notify(GameEventType.CrateOverBump, 1f);
             }
 
-            if (!DontREportAchievement && heightDiff > 30) {
-                DontREportAchievement = true;
+            if (!DontReportAchievement && heightDiff > 30) {
+                DontReportAchievement = true;
                 GamecenterController.Instance.ReportAchievment(GamecenterController.Instance.Achievement_create_throw);
             }
         }

@@ -503,7 +503,7 @@ public class GameController : MonoBehaviour
             gameOverUI.GetComponent<GameOverScreenUI>().Activate();
             if (!tryShowAds())
             {
-                RateTool.Instance.AksForRate();
+                RateTool.Instance.AskForRate();
             }
 
             AnalyticsController.LogEvent("EarnedCoins", new Dictionary<string, object>
@@ -536,7 +536,7 @@ public class GameController : MonoBehaviour
         gameOverUI.GetComponent<GameOverScreenUI>().Activate();
         if (!tryShowAds())
         {
-            RateTool.Instance.AksForRate();
+            RateTool.Instance.AskForRate();
         }
     }
 

@@ -3,15 +3,15 @@ using System.Linq;
 
 public static class GameFeatures
 {
-    static int chachedLevel;
-    static FeatureLevelStruct chachedLevelStruct;
+    static int cachedLevel;
+    static FeatureLevelStruct cachedLevelStruct;
     static Dictionary<FeatureLevelStruct, int> FeatureLevel;
 
     public static void initFeatureList()
     {
         if (FeatureLevel != null)
             return;
-        chachedLevelStruct = GetInitedStruct();
+        cachedLevelStruct = GetInitedStruct();
         Dictionary<FeatureLevelStruct, int> result = new Dictionary<FeatureLevelStruct, int>();
         result.Add(new FeatureLevelStruct() { Locations = new List<Skins>() { Skins.Default } }, 1);
         result.Add(new FeatureLevelStruct() { Locations = new List<Skins>() { Skins.Outdoor } }, 1);
@@ -80,16 +80,16 @@ public static class GameFeatures
     public static FeatureLevelStruct GetFeaturesAt(int level)
     {
         initFeatureList();
-        if (level != chachedLevel)
+        if (level != cachedLevel)
         {            
-            chachedLevel = level;
-            chachedLevelStruct = GetInitedStruct();
+            cachedLevel = level;
+            cachedLevelStruct = GetInitedStruct();
             var fs = FeatureLevel
                 .Where((fl) => fl.Value <= level).Select((fl) => fl.Key).ToArray();
             foreach (var struc in fs)
-                chachedLevelStruct.Merge(struc);
+                cachedLevelStruct.Merge(struc);
         }
-        return chachedLevelStruct;
+        return cachedLevelStruct;
     }
     public static FeatureLevelStruct GetFeaturesOnlyAt(int level)
     {

@@ -42,7 +42,7 @@ public class GameOverScreenUI : MonoBehaviour
     private bool IsScoreCalculating = false;
     private float timer = 0;
 
-    private bool IsTotalReardCalculating = false;
+    private bool IsTotalRewardCalculating = false;
     private int targetTotalReward;
 
     private bool IsUserCoinsCalculating = false;
@@ -108,7 +108,7 @@ public class GameOverScreenUI : MonoBehaviour
         }
 
 
-        if (IsTotalReardCalculating)
+        if (IsTotalRewardCalculating)
         {
             var t = Mathf.Clamp01(timer / RewardCalcTime);
 
@@ -120,7 +120,7 @@ public class GameOverScreenUI : MonoBehaviour
             if (t >= 1f)
             {
                 lbl_Mission_reward_total.text = targetTotalReward.ToString("####");
-                IsTotalReardCalculating = false;
+                IsTotalRewardCalculating = false;
                 totalReward = targetTotalReward;
 
                 StartCoroutine(Timer.Start(completedMissionsSlots.Count == 0 ? 0.5f : MissionChangeDelay, false, ShowNextCompletedMission));
@@ -308,7 +308,7 @@ public class GameOverScreenUI : MonoBehaviour
     public void ClaimMissionReward(int slotPos)
     {
         targetTotalReward = totalReward + MissionData.LoadedInstance.slots[slotPos].reward;
-        IsTotalReardCalculating = true;
+        IsTotalRewardCalculating = true;
         timer = 0;
 
         MissionData.LoadedInstance.slots[slotPos] = null;

@@ -140,7 +140,7 @@ public class GamecenterController : MonoBehaviour
 
             if (!isAchievementsLoaded)
             {
-                GooglePlayManager.ActionAchievementsLoaded += OnAchivmentsLoaded;
+                GooglePlayManager.ActionAchievementsLoaded += OnAchievementsLoaded;
                 Singleton<GooglePlayManager>.Instance.LoadAchievements();
             }
 
@@ -241,8 +241,8 @@ public class GamecenterController : MonoBehaviour
         Debug.Log("Score Submit Result for leaderboard " + Id + " :" + res);
     }
 
-	private void OnAchivmentsLoaded(GooglePlayResult result) {
-        GooglePlayManager.ActionAchievementsLoaded -= OnAchivmentsLoaded;
+	private void OnAchievementsLoaded(GooglePlayResult result) {
+        GooglePlayManager.ActionAchievementsLoaded -= OnAchievementsLoaded;
         if (result.IsSucceeded)
         {
             isAchievementsLoaded = true;

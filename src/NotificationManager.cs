@@ -2,19 +2,19 @@ using System.Collections.Generic;
 
 public static class NotificationManager{
 
-    static List<INotificable> notifacables;
+    static List<INotificable> notificables;
 	
     public static void Init(){
-        notifacables = new List<INotificable>(){ MissionManager.Instance };
+        notificables = new List<INotificable>(){ MissionManager.Instance };
 
         if (!UserData.LoadedInstance.isTutorialCompleted)
         {
-            notifacables.Add(TutorialController.Instance);
+            notificables.Add(TutorialController.Instance);
         }
     }
 
     public static void Notify(GameEventType eventType, float value = 0){
-        foreach (var item in notifacables)
+        foreach (var item in notificables)
         {
             item.Notify(eventType, value);
         }

@@ -119,7 +119,7 @@ public class PurchaseController : MonoBehaviour
         AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;
 
 		if(result.IsSuccess) {
-            RetriveProducts();
+            RetrieveProducts();
             
             if (IsPurchasePending) {
                 AndroidInAppPurchaseManager.Client.Purchase(PendingPurchaseID);
@@ -142,9 +142,9 @@ public class PurchaseController : MonoBehaviour
 		Debug.Log("Connection Responce: " + result.Response.ToString() + " " + result.Message);
 	}
 
-	private void OnRetrieveProductsFinised(BillingResult result)
+	private void OnRetrieveProductsFinished(BillingResult result)
 	{
-        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinised;
+        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
 
         if(result.IsSuccess) {
             UpdateStoreData();
@@ -179,14 +179,14 @@ public class PurchaseController : MonoBehaviour
         RestoreAndroid();
 	}
 
-	private void RetriveProducts()
+	private void RetrieveProducts()
 	{
         if (AndroidInAppPurchaseManager.Client.IsProductRetrievingInProcess)
         {
             return;
         }
 
-        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+        AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
 		AndroidInAppPurchaseManager.Client.RetrieveProducDetails();
 	}
 

@@ -6,7 +6,7 @@ public class RateTool : MonoBehaviour {
 	private string IOSRateURL = "itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?id=YOUR_APP_ID&onlyLatestVersion=true&pageNumber=0&sortOrdering=1&type=Purple+Software";
 	private string IOSRateURL7 = "itms-apps://itunes.apple.com/app/idYOUR_APP_ID";
 
-    private string AndtoidRateUrl = "market://details?id=com.mitara.angryphil";
+    private string AndroidRateUrl = "market://details?id=com.mitara.angryphil";
 
     private static RateTool _instance;
 
@@ -38,7 +38,7 @@ public class RateTool : MonoBehaviour {
 	public static void RateAppDirect() {
 		var rateUrl =  string.Empty;
 
-        rateUrl = Instance.AndtoidRateUrl;
+        rateUrl = Instance.AndroidRateUrl;
 
 		Debug.Log("****** REDIRECTING TO RATE URL: " + rateUrl);
 		Application.OpenURL( rateUrl );
@@ -80,7 +80,7 @@ public class RateTool : MonoBehaviour {
 
 	private bool askedInThisSession = false;
 
-	public void AksForRate()
+	public void AskForRate()
 	{
         PlayerPrefs.SetInt("RateToolAskCount", 0);
         if (askCounter <= 0)

@@ -104,7 +104,7 @@ public class ScreenManager : MonoBehaviour
     public void CloseDrawer(Animator anim)
     {        
         anim.SetBool(m_OpenParameterId, false);
-        StartCoroutine(DisablePanelDeleyed(anim));
+        StartCoroutine(DisablePanelDelayed(anim));
     }
     
 
@@ -137,11 +137,11 @@ public class ScreenManager : MonoBehaviour
             return;
 
         m_Open.SetBool(m_OpenParameterId, false);
-        StartCoroutine(DisablePanelDeleyed(m_Open));
+        StartCoroutine(DisablePanelDelayed(m_Open));
         m_Open = null;
     }
 
-    IEnumerator DisablePanelDeleyed(Animator anim)
+    IEnumerator DisablePanelDelayed(Animator anim)
     {
         bool closedStateReached = false;
         bool wantToClose = true;

@@ -131,13 +131,13 @@ public class ScreenshotShare : MonoSingleton<ScreenshotShare>
 			
 			screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
 			RenderTexture rt = new RenderTexture(resWidth, resHeight, 24);
-			RenderTexture renderTextore = photocamera.targetTexture; 
+			RenderTexture previousTargetTexture = photocamera.targetTexture; 
 			
 
 			
 			photocamera.targetTexture = rt;
 			photocamera.Render();
-			photocamera.targetTexture = renderTextore;
+			photocamera.targetTexture = previousTargetTexture;
 			RenderTexture currentActive = RenderTexture.active;
 			RenderTexture.active = rt;
 			screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);

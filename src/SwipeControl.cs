@@ -44,7 +44,7 @@ public class SwipeControl : MonoBehaviour {
 	private float[] prevSmoothValue = new float[20];
 	
 	//Read-only property to get speed of swipe
-	public float Velocuty {
+	public float Velocity {
 		get {
 			return xVelocity;
 		}
