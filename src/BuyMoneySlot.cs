@@ -32,12 +32,12 @@ public class BuyMoneySlot : MonoBehaviour
 
         var coinsLabel = transform.Find("NutPanel/NutScore").GetComponent<Text>();
 
-        foreach (PackDescription price in PurchaseController.Instance.packs)
+        foreach (PackDescription pack in PurchaseController.Instance.packs)
         {
-            if (price.pack == Id)
+            if (pack.pack == Id)
             {
-                packDescr = price;
-                coinsLabel.text = price.Coins.ToString();
+                packDescr = pack;
+                coinsLabel.text = pack.Coins.ToString();
                 break;
             }
         }

@@ -48,19 +48,19 @@ public class BuySkinSlot : MonoBehaviour
 
 	void InitButtonsHandlers()
 	{
-		var btnAcquireWithFB = ButtonContainer.transform.Find("Buy").GetComponent<Button>();
-		btnAcquireWithFB.onClick.RemoveAllListeners();
-		btnAcquireWithFB.onClick.AddListener(BuySkin);
+		var btnBuy = ButtonContainer.transform.Find("Buy").GetComponent<Button>();
+		btnBuy.onClick.RemoveAllListeners();
+		btnBuy.onClick.AddListener(BuySkin);
 
 		var btnChoose = ButtonContainer.transform.Find("Choose").GetComponent<Button>();
 		btnChoose.onClick.RemoveAllListeners();
 		btnChoose.onClick.AddListener(ChooseSkin);
 
-		var btnFbLike = ButtonContainer.transform.Find("Choosen").GetComponent<Button>();
-		if (btnFbLike)
+		var btnChosen = ButtonContainer.transform.Find("Choosen").GetComponent<Button>();
+		if (btnChosen)
 		{
-			btnFbLike.onClick.RemoveAllListeners();
-			btnFbLike.onClick.AddListener(OnChoosenSkinClick);
+			btnChosen.onClick.RemoveAllListeners();
+			btnChosen.onClick.AddListener(OnChoosenSkinClick);
 		}
 
 		var tmpBtn = Preview.GetComponent<Button>();

@@ -293,7 +293,7 @@ public class GameOverScreenUI : MonoBehaviour
     }
     public void OnShowRewardedVideoClick()
     {
-        Adverts.Instance.ShowUnityRewardedAd(HandleUnityShowResultResurrect);
+        Adverts.Instance.ShowUnityRewardedAd(HandleUnityShowResultDoubleReward);
         DoubleRewardPanelShine.gameObject.SetActive(false);
 
         AnalyticsController.LogEvent("AdsRewarded", new Dictionary<string, object>
@@ -335,7 +335,7 @@ public class GameOverScreenUI : MonoBehaviour
         anim.Play("UIGameoverHideDoubleRewardPanel");
     }
 
-    private void HandleUnityShowResultResurrect(bool isSuccess)
+    private void HandleUnityShowResultDoubleReward(bool isSuccess)
     {
         if (isSuccess)
         {

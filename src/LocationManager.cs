@@ -32,10 +32,10 @@ public class LocationManager : MonoBehaviour
 
 		if (UserData.LoadedInstance.isTutorialCompleted)
 		{
-			var lockedLocations = GameFeatures.GetFeaturesAt(UserData.LoadedInstance.level).Locations;
+			var unlockedLocations = GameFeatures.GetFeaturesAt(UserData.LoadedInstance.level).Locations;
 			foreach(var location in  locationSkins)
 			{
-				if (lockedLocations.Contains(location.Skin))
+				if (unlockedLocations.Contains(location.Skin))
 					availableLocations.Add(location.Skin, location.Location);
 			}
 			

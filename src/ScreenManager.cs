@@ -78,13 +78,13 @@ public class ScreenManager : MonoBehaviour
             return;
 
         anim.gameObject.SetActive(true);
-        bool alreadyOpen = m_Open == null;
+        bool noPanelOpen = m_Open == null;
 
         CloseCurrent();
         
         m_Open = anim;
         
-        if (alreadyOpen)
+        if (noPanelOpen)
         {            
             // Calling m_Open.Play("Opened", 0, 1000) will cause the opened state to be installed.
             m_Open.Play("Opened", 0, 1000);

@@ -19,7 +19,7 @@ public class SettingsStorage
     private static SettingsStorage _instance = null;
     private static string filePath;
 
-    public static SettingsStorage _ { get { return _instance == null ? _instance = new SettingsStorage() : _instance; } }
+    public static SettingsStorage Instance { get { return _instance == null ? _instance = new SettingsStorage() : _instance; } }
 
     static SettingsStorage()
     {
@@ -54,7 +54,7 @@ public class SettingsStorage
         {
             IFormatter formatter = new BinaryFormatter();
             stream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
-            formatter.Serialize(stream, _);
+            formatter.Serialize(stream, Instance);
         }
         catch (System.Exception ex)
         {
@@ -77,7 +77,7 @@ public class SettingsStorage
             var loadedInstance = (SettingsStorage)formatter.Deserialize(stream);
             foreach (Section sect in loadedInstance.props.Keys)
                 if (System.Enum.IsDefined(typeof(Section), sect))
-                    _[sect] = loadedInstance[sect];
+                    Instance[sect] = loadedInstance[sect];
         }
         catch (System.Exception ex)
         {

@@ -26,10 +26,10 @@ public class SkinsScreen : MonoBehaviour
         if (skin)
         {
             // Obtain the positiong of the current skin in the hierarchy
-            var g = skin.gameObject.GetComponent<RectTransform>().anchoredPosition.x;
-            Vector2 y = transform.Find("Carousel").GetComponent<ScrollRect>().content.anchoredPosition;
+            var skinX = skin.gameObject.GetComponent<RectTransform>().anchoredPosition.x;
+            Vector2 contentPosition = transform.Find("Carousel").GetComponent<ScrollRect>().content.anchoredPosition;
 
-            transform.Find("Carousel").GetComponent<ScrollRect>().content.anchoredPosition = new Vector2(-g, y.y);
+            transform.Find("Carousel").GetComponent<ScrollRect>().content.anchoredPosition = new Vector2(-skinX, contentPosition.y);
         }
     }
 

@@ -56,8 +56,8 @@ public class Title : MonoBehaviour
         var missionBtnImg = transform.Find("MissionsBtn/Shine").gameObject;
         missionBtnImg.SetActive(false);
 
-        var ss = mData.slots.Any(x => x.isComplete);
-            if (ss)
+        var anyMissionComplete = mData.slots.Any(x => x.isComplete);
+            if (anyMissionComplete)
             {
                 missionBtnImg.SetActive(true);
             }

@@ -49,9 +49,9 @@ public class UserDataStorage : MonoSingleton<UserDataStorage>
 			SaveData();
 		}
 
-		userData = SettingsStorage._[SettingsStorage.Section.Achievements] as UserData;
-		upgradeData = SettingsStorage._[SettingsStorage.Section.Upgrades] as UpgradeData;
-		missionData = SettingsStorage._[SettingsStorage.Section.Missions] as MissionData;
+		userData = SettingsStorage.Instance[SettingsStorage.Section.Achievements] as UserData;
+		upgradeData = SettingsStorage.Instance[SettingsStorage.Section.Upgrades] as UpgradeData;
+		missionData = SettingsStorage.Instance[SettingsStorage.Section.Missions] as MissionData;
 
 		// first load
 		if (userData == null)
@@ -100,9 +100,9 @@ public class UserDataStorage : MonoSingleton<UserDataStorage>
 	
 	public void SaveData()
 	{
-		SettingsStorage._[SettingsStorage.Section.Achievements] = userData;
-		SettingsStorage._[SettingsStorage.Section.Upgrades] = upgradeData;
-		SettingsStorage._[SettingsStorage.Section.Missions] = missionData;
+		SettingsStorage.Instance[SettingsStorage.Section.Achievements] = userData;
+		SettingsStorage.Instance[SettingsStorage.Section.Upgrades] = upgradeData;
+		SettingsStorage.Instance[SettingsStorage.Section.Missions] = missionData;
 
 		SettingsStorage.save();
 	}
