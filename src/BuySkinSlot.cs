@@ -80,7 +80,7 @@ public class BuySkinSlot : MonoBehaviour
 	{	
 		DisableAllChangableElements();
 		
-		var tmp = DefaultSkis.getSkin(skinName);
+		var tmp = DefaultSkins.getSkin(skinName);
 		isAvailable = false;
 
 		if (tmp.HasValue)

@@ -453,7 +453,7 @@ public class Player : MonoBehaviour
 		DefaultSkinData skinData;
 		try
 		{
-			skinData = DefaultSkis.getSkins()[skin];
+			skinData = DefaultSkins.getSkins()[skin];
 		}
 		catch (KeyNotFoundException)
 		{

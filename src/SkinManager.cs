@@ -48,7 +48,7 @@ public class SkinManager : MonoBehaviour
 			UserData.LoadedInstance.unlockedSkins.Add(slot.skinName);
 		}
 		AnalyticsController.LogSpentCredits("Skin_" + slot.skinName, cost);
-		DefaultSkis.ReportSkinUnlockAchievement(slot.skinName);
+		DefaultSkins.ReportSkinUnlockAchievement(slot.skinName);
 		MenuSoundManager.PlaySound(SoundType.MenuClaimReward);
 		RefreshSlots();
 

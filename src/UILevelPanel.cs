@@ -127,7 +127,7 @@ public class UILevelPanel : MonoBehaviour
 
                 foreach (BuySkinSlot ss in skinSlots)
                 {
-                    Nullable<DefaultSkinData> ssSkin = DefaultSkis.getSkin(ss.skinName);
+                    Nullable<DefaultSkinData> ssSkin = DefaultSkins.getSkin(ss.skinName);
 
 
                     if (ssSkin.HasValue && ssSkin.Value.levelUnlockName == skinSlot)
@@ -137,7 +137,7 @@ public class UILevelPanel : MonoBehaviour
                             UserData.LoadedInstance.unlockedSkins.Add(ss.skinName);
                         }
 
-                        DefaultSkis.ReportSkinUnlockAchievement(ss.skinName);
+                        DefaultSkins.ReportSkinUnlockAchievement(ss.skinName);
                         GameObject prev = ss.Preview != null ? ss.Preview : ss.transform.Find("Preview").gameObject;
 
                         Debug.Log(prev);

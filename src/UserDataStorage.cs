@@ -94,7 +94,7 @@ public class UserDataStorage : MonoSingleton<UserDataStorage>
 	{
 		foreach (var skinNames in userData.unlockedSkins)
 		{
-			DefaultSkis.ReportSkinUnlockAchievement(skinNames);
+			DefaultSkins.ReportSkinUnlockAchievement(skinNames);
 		}
 	}
 	

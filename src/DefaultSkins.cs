@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 // the skin table
-public static class DefaultSkis
+public static class DefaultSkins
 {
 	static Dictionary<DefaultSkinNames, DefaultSkinData> skins;
 
