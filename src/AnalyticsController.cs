@@ -184,7 +184,7 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 
 		if(FB.IsInitialized)
 		{
-			FB.LogAppEvent("fb_mobile_spent_credits", (float)price, eventParams);
+			FB.LogAppEvent("fb_mobile_spent_credits", price, eventParams);
 		}
 		else
 		{

@@ -116,7 +116,7 @@ public class Bumper : MonoBehaviour {
 	public void BumpWithGravityBonus(){
 		Collider2D[] collidersOverlapped = Physics2D.OverlapAreaAll ( new Vector2 (colliderCache.bounds.min.x, colliderCache.bounds.min.y ), new Vector2 ( colliderCache.bounds.max.x, colliderCache.bounds.max.y + 10f ), LayerMask.GetMask ("Dynamic Obstacles"));
 		for (int i = 0; i < collidersOverlapped.Length; ++i) {
-			collidersOverlapped[i].GetComponent<Rigidbody2D> ().AddForce (Vector2.up * (float)Gravity.bumpForce, ForceMode2D.Impulse);
+			collidersOverlapped[i].GetComponent<Rigidbody2D> ().AddForce (Vector2.up * Gravity.bumpForce, ForceMode2D.Impulse);
 		}
 	}
 }

@@ -67,7 +67,7 @@ public class CrateBehavior : MonoBehaviour {
 			return;
 		}
 
-		destructionAnim = Object.Instantiate(anim, gameObject.transform.position, Quaternion.identity) as GameObject;
+		destructionAnim = Object.Instantiate(anim, gameObject.transform.position, Quaternion.identity);
 		GameController.Instance.DestroyDelayed(destructionAnim, TTL);
 		Destroy(gameObject);
 	}

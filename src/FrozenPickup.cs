@@ -29,7 +29,7 @@ public class FrozenPickup : MonoBehaviour
             return;
         }
 
-        GameObject clonedCoin = (GameObject)Instantiate(normalCoinPrefab, transform.position, transform.rotation);
+        GameObject clonedCoin = Instantiate(normalCoinPrefab, transform.position, transform.rotation);
         clonedCoin.SetActive(true);
         Rigidbody2D coinRb = clonedCoin.GetComponent<Rigidbody2D>();
         coinRb.isKinematic = false;

@@ -442,11 +442,9 @@ public class GameController : MonoBehaviour
 
     private bool CanShowResurection()
     {
-        var canShow = Adverts.Instance.IsRewardedVideoReady()
+        return Adverts.Instance.IsRewardedVideoReady()
                 && GameController.Instance.resurrectionsLeft > 0
                 && surviveMultiplier > 1;
-
-        return canShow;
     }
 
     public void DoGameOverStuff(string deathCause)
@@ -646,8 +644,7 @@ public class GameController : MonoBehaviour
 
         diagonalPixels = Mathf.Sqrt(diagonalPixels);
 
-        float dpi = (diagonalPixels / Screen.dpi);
-        return dpi;
+        return diagonalPixels / Screen.dpi;
     }
 
 

@@ -17,7 +17,6 @@ public class ModalController : MonoBehaviour
 
     public void ShowModalMoney(CanvasGroup sender = null)
     {
-        var mw = this.modalWindowMoney;
-        mw.Show(sender);
+        modalWindowMoney.Show(sender);
     }
 }

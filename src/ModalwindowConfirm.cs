@@ -30,17 +30,17 @@ public class ModalwindowConfirm : MonoBehaviour
 		lbl_text.text = text.ToUpper();
 		
 		//remove all the previous listeners
-		brn_ok.GetComponent<Button>().onClick.RemoveAllListeners();
+		brn_ok.onClick.RemoveAllListeners();
 		//add a new listener
-		brn_ok.GetComponent<Button>().onClick.AddListener(OnOkCallback);
+		brn_ok.onClick.AddListener(OnOkCallback);
 		
 		//remove all previous listeners
-		brn_cancel.GetComponent<Button>().onClick.RemoveAllListeners();
-		brn_close.GetComponent<Button>().onClick.RemoveAllListeners();
+		brn_cancel.onClick.RemoveAllListeners();
+		brn_close.onClick.RemoveAllListeners();
 		if(OnCancelCallback != null){
 			//add a new listener
-			brn_cancel.GetComponent<Button>().onClick.AddListener(OnCancelCallback);
-			brn_close.GetComponent<Button>().onClick.AddListener(OnCancelCallback);
+			brn_cancel.onClick.AddListener(OnCancelCallback);
+			brn_close.onClick.AddListener(OnCancelCallback);
 		} 		
 	}
 	

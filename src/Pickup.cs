@@ -74,7 +74,7 @@ public class Pickup : MonoBehaviour {
 		if (skeleton) {
 			skeleton.state.SetAnimation (0, "Death", false);
 
-			skeleton.state.Complete += new Spine.AnimationState.CompleteDelegate(DestroyMe);
+			skeleton.state.Complete += DestroyMe;
 
 		} else {
 			Destroy(this.gameObject);

@@ -36,9 +36,7 @@ public class RateTool : MonoBehaviour {
     private int askCounter;
 
 	public static void RateAppDirect() {
-		var rateUrl =  string.Empty;
-
-        rateUrl = Instance.AndroidRateUrl;
+		var rateUrl = Instance.AndroidRateUrl;
 
 		Debug.Log("****** REDIRECTING TO RATE URL: " + rateUrl);
 		Application.OpenURL( rateUrl );
