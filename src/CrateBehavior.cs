@@ -6,6 +6,7 @@ public class CrateBehavior : MonoBehaviour {
 	private bool travelOverCeiling = false;
 
 	private Vector3 lastFramePos;
+	private Vector3 startPos;
 
 	public CrateType Type;
 	public float TTL = 1.0f;
@@ -28,7 +29,7 @@ public class CrateBehavior : MonoBehaviour {
 	}
 
 	void Start() {
-		lastFramePos = transform.position;
+		lastFramePos = startPos = transform.position;
         
         ceilingPos = GameController.Instance.groundObject.transform.Find("Ceiling").position;
 	}
@@ -45,7 +46,7 @@ public class CrateBehavior : MonoBehaviour {
                 NotificationManager.Notify(GameEventType.CrateOverBump, 1f);
             }
 
-            if (!DontReportAchievement && heightDiff > 30) {
+            if (!DontReportAchievement && transform.position.y - startPos.y > 30) {
                 DontReportAchievement = true;
                 GamecenterController.Instance.ReportAchievment(GamecenterController.Instance.Achievement_create_throw);
             }

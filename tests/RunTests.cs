@@ -57,6 +57,21 @@ public class RunTests
     }
 
     [Fact]
+    public void ACrateThrownOver30MetresAboveItsStartReportsTheThrowAchievementOnce()
+    {
+        var gc = Run();
+        for (int i = 0; i < 2; i++)
+        {
+            var crate = Object.Instantiate(At("/Tile_1/Crate(Clone)"), gc.player.transform.position + new Vector3(30, 0.5f, 0), Quaternion.identity);
+            Frames(2);
+            crate.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 40); // about 0.7 m a frame
+            Frames(90);
+            Assert.True(crate.transform.position.y > Scenes.GroundTop + 31);
+        }
+        Assert.Single(Debug.Lines, l => l == "GooglePlay: achievement achievement_create_throw"); // once a game, whatever ran before
+    }
+
+    [Fact]
     public void TheMultiplierRisesAtItsDistancesUpToFive()
     {
         var gc = Run();
